@@ -1,0 +1,9 @@
+namespace Mivavan
+{
+	internal class Fourier
+	{
+		public Fourier()
+		{
+		}
+	}
+}
