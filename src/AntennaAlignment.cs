@@ -56,7 +56,7 @@ namespace Mivavan
             b.Enabled = true;
             b.Visible = true;
             b.Text = "Reset Peak";
-            b.Type = BoxType.Note;
+            b.Type = ColorButton.TYPE_SINGLE_STATE;
             b.MouseUp += new MouseEventHandler(this.b_MouseUp);
             b.Tag = -1;
             b.BringToFront();

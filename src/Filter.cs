@@ -46,7 +46,7 @@ namespace Mivavan
 			Ok.Enabled	= true;
 			Ok.Visible	= true;
 			Ok.Text		= "Ok";
-			Ok.Type		= ColorButton.ButtonTypes.Static;
+			Ok.Type		= ColorButton.TYPE_SINGLE_STATE;
 			Ok.Click	+= new System.EventHandler(this.Ok_Click);
 			Ok.Tag		= 1;
 
@@ -63,7 +63,7 @@ namespace Mivavan
 			Cancel.Enabled	= true;
 			Cancel.Visible	= true;
 			Cancel.Text		= "Cancel";
-			Cancel.Type		= ColorButton.ButtonTypes.Static;
+			Cancel.Type		= ColorButton.TYPE_SINGLE_STATE;
 			Cancel.Click	+= new System.EventHandler(this.Cancel_Click);
 			Cancel.Tag		= 1;
 		}

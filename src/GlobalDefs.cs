@@ -299,4 +299,35 @@ namespace Mivavan
             }
         }
     }
+    public enum bagOperationMode
+    {
+        Spectrum = BAG.SPECTRUM_MODE
+    }
+
+    public enum bagMivavanMetrics
+    {
+        GRIDTYPE_SPECTRUM = Grid.GT_DEFAULT,
+        GRIDTYPE_PERSISTANCE = Grid.GT_PERSISTANCE,
+        GRIDTYPE_HISTOGRAM = Grid.GT_HISTOGRAM,
+        GRIDTYPE_CONSTELLATION = 4,
+        GRIDTYPE_EYE = 5
+    }
+
+    public enum bagSpectrumButtons
+    {
+        CENTER = 11,
+        SPAN = 12,
+        START = 13,
+        STOP = 14
+    }
+
+    /// <summary>
+    /// LevelEntry's Decision values: cancel, step, OK.
+    /// </summary>
+    public enum bagLevelEntry
+    {
+        Return = -1,
+        Restart = 1,
+        Both = 2
+    }
 }

@@ -242,7 +242,9 @@ namespace Mivavan
 			logFont.PitchAndFamily = 0;
 			logFont.FaceName = fontname;
 			
-			return Font.FromLogFont(logFont);
+			// Mono's Font.FromLogFont takes only its own LOGFONT, and a desktop font has no
+			// escapement, so the font is built from the LOGFONT's face and pixel height.
+			return new Font(logFont.FaceName, -logFont.Height, GraphicsUnit.Pixel);
 		}
 	}
 }

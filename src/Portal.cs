@@ -57,6 +57,7 @@ namespace Mivavan {
             // serialPort
             // 
             this.serialPort.BaudRate = 57600;
+            this.serialPort.PortName = "COM1";
             this.serialPort.RtsEnable = true;
             // 
             // lNotify
@@ -80,6 +81,21 @@ namespace Mivavan {
 			Parser.Reset();
 		    serialPort.DataReceived+=new System.IO.Ports.SerialDataReceivedEventHandler(serialPort_DataReceived);
 		    serialPort.Open();
+		    // Mono's SerialPort never raises DataReceived, so one background loop reads instead.
+		    if (Type.GetType("Mono.Runtime") != null) {
+		        System.Threading.Thread reader = new System.Threading.Thread(ReadLoop);
+		        reader.IsBackground = true;
+		        reader.Start();
+		    }
+		}
+		private void ReadLoop() {
+		    try {
+		        while (serialPort.IsOpen) {
+		            if (serialPort.BytesToRead > 0) serialPort_DataReceived(serialPort, null);
+		            else System.Threading.Thread.Sleep(10);
+		        }
+		    }
+		    catch (Exception) when (!serialPort.IsOpen) { }  // Closed while reading.
 		}
 		public void Write(byte[] b,uint length) {
 			Parser.Format(b, length);

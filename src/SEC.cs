@@ -178,14 +178,14 @@ namespace Mivavan
 				lbSecurity.Items.Add("Group Cipher Suite: " + RSN.GroupCipherSuiteString);
 
 				// Shows at most 8 pairwise suites, whatever count is reported.
-				for(int p=0; p<(Math.Min(RSN.PairwiseCipherSuiteCount,8)); p++)
+				for(int p=0; p<(Math.Min((int)RSN.PairwiseCipherSuiteCount,8)); p++)
 				{
 					cipherSuites = cipherSuites + "   " + RSN.PairwiseCipherSuiteStrings[p];
 				}
 				lbSecurity.Items.Add("Pairwise Cipher Suite: " + cipherSuites);
 				cipherSuites = "";
 				// Reuses cipherSuites for the AKM list, so it must be cleared first.
-				for(int p=0; p<(Math.Min(RSN.AKMSuiteCount,8)); p++)
+				for(int p=0; p<(Math.Min((int)RSN.AKMSuiteCount,8)); p++)
 				{
 					cipherSuites = cipherSuites + "   " + RSN.AKMSuiteStrings[p];
 				}
