@@ -274,8 +274,7 @@ namespace Mivavan
 			uint x;
 			if (channel <= 14)
 			{
-				x = (uint)(2412 + ((channel - 1) * 5));
-				x *= 5;
+				x = BG_ToStep(channel);
 			}
 			else
 			{
@@ -290,7 +289,7 @@ namespace Mivavan
 			uint freq;
 			if (channel <= 14)
 			{
-				freq = (uint)(2412 + ((channel - 1) * 5));
+				freq = BG_ToStep(channel) / 5;
 			}
 			else
 			{
@@ -833,13 +832,13 @@ namespace Mivavan
                                         ASCIIEncoding a = new ASCIIEncoding();
                                         if (length2 == 0)
                                             continue;
-                                        ThisMAC.strSSID = a.GetString(data, d, length2);
+                                        SingleMAC.strSSID = a.GetString(data, d, length2);
                                         break;
 
                                     case IE_DS:
                                         if (length2 == 0)
                                             continue;
-                                        ThisMAC.channel = (byte)data[d];
+                                        SingleMAC.channel = (byte)data[d];
                                         break;
                                     case IE_RSN:
                                         if ((length2 + d) > length)

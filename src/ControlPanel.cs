@@ -86,7 +86,7 @@ namespace Mivavan
            
 
             
-           tm = new TabMenu(5);
+           tm = new TabMenu(6);
            tm.ItemChosen += new TabMenu.ChoiceEventHandler(tm_ItemChosen);
            tm.Parent = this;
            
@@ -100,12 +100,13 @@ namespace Mivavan
            tm.Focus();
 
             // Tab indices here must match the cases in SetChoice, ClearChoice and NewData: 0 MAC,
-            // 1 Security, 2 GPS, 3 System Information, 4 Power.
+            // 1 Security, 2 GPS, 3 System Information, 4 Power, 5 Spectrum.
             tm.UpdateTab(0, "MAC Information", ilMacList, Color.FromArgb(0, 0, 128));
             tm.UpdateTab(1, "Security", ilSecurity, Color.Silver);
             tm.UpdateTab(2, "GPS", ilGPS, Color.Black, Color.FromArgb(0, 224, 128));
             tm.UpdateTab(3, "System Information", ilSystemInfo, Color.White, Color.FromArgb(128, 0, 0));
             tm.UpdateTab(4, "Power", ilPower, Color.Yellow, Color.FromArgb(228, 128, 64));
+            tm.UpdateTab(5, "Spectrum", ilSpectrum, Color.FromArgb(0, 64, 0));
 
             tm.SetTab(0);
             CurrentChoice = 0;
@@ -212,6 +213,10 @@ namespace Mivavan
                 case 4:
                     pwr = new Power(this);
                     break;
+
+                case 5:
+                    sp = new Spectrum(this, 52, 0, Color.Black);
+                    break;
             }
            
         }
@@ -259,6 +264,13 @@ namespace Mivavan
                     if (pwr != null)
                     {
                         pwr.Dispose();
+                    }
+                    break;
+
+                case 5:
+                    if (sp != null)
+                    {
+                        sp.Dispose();
                     }
                     break;
             }
@@ -348,6 +360,13 @@ namespace Mivavan
                     if (CurrentChoice == 0 && ml != null)
                     {
                         ml.NewSMD(BAG.SingleMAC);
+                    }
+                    break;
+
+                case 19:
+                    if (CurrentChoice == 5 && sp != null)
+                    {
+                        sp.Update(BAG.SpecData);
                     }
                     break;
 

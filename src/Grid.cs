@@ -368,6 +368,8 @@ namespace Mivavan {
             MemGraphics.Dispose();
 	    }
         private void Grid_MouseDown(object sender, MouseEventArgs e) {
+            // Multipath's grid has no Return handler.
+            if (Return != null) OnReturn(new ReturnEventArgs(e.X, e.Y));
 	    }
         private void Grid_MouseMove(object sender, MouseEventArgs e) {
         }

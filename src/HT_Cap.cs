@@ -35,16 +35,14 @@ namespace Mivavan
 					// Two-bit field in bits 8-9, giving 0..3. For example, 0x0200 yields 2.
 					RxSTBC = (ushort)((_HT_Capabilities_Info & 0x0300) >> 8);
 					HT_Delayed_Block_Ack = Toolbox.ReturnBool(_HT_Capabilities_Info,0x0400);
-					// A set bit 11 selects 3839 and a clear bit selects 7935. This is the reverse
-					// of what a bigger-when-set reading would suggest, so check the mapping before
-					// swapping the branches.
+					// A set bit 11 selects 7935 and a clear bit selects 3839.
 					if((_HT_Capabilities_Info & 0x0800) != 0)
 					{
-						Max_A_MSDU_Len = 3839;
+						Max_A_MSDU_Len = 7935;
 					}
 					else
 					{
-						Max_A_MSDU_Len = 7935;
+						Max_A_MSDU_Len = 3839;
 					}
 					DSSS_CCK_Mode_In_40MHz = Toolbox.ReturnBool(_HT_Capabilities_Info,0x1000);
 					PSMP_Support = Toolbox.ReturnBool(_HT_Capabilities_Info,0x2000);
@@ -166,8 +164,9 @@ namespace Mivavan
 
 					ushort temp=0;
 					
-					// Two-bit code in bits 1-2 that maps to 0, 400, 1500 or 5000. The default
-					// branch cannot be reached because temp is always 0..3.
+					// Two-bit code in bits 1-2, kept as 0..3 (none, 400 us, 1.5 ms, 5 ms) for
+					// HTData.GetPCOTransitionTimeText. The default branch cannot be reached
+					// because temp is always 0..3.
 					temp = (ushort)((_HT_Extended_Capabilities & 0x0006) >> 1);
 					switch( temp) 
 					{
@@ -176,15 +175,15 @@ namespace Mivavan
 						break;
 
 						case 0x01:
-							PCO_Transition_Time = 400;
+							PCO_Transition_Time = 1;
 							break;
 						
 						case 0x02:
-							PCO_Transition_Time = 1500;
+							PCO_Transition_Time = 2;
 							break;
 						
 						case 0x03:
-							PCO_Transition_Time = 5000;
+							PCO_Transition_Time = 3;
 							break;
 
 						default:

@@ -9,8 +9,8 @@ namespace Mivavan
 {
     #region LogPanel
     /// <summary>
-    /// Panel that records, pauses and stops a binary log file. Logging is true only from Record
-    /// until Pause or Stop.
+    /// Panel that records, pauses and stops a binary log file. Logging is true, and the file
+    /// open, only from Record until Pause or Stop.
     /// </summary>
     public class LogPanel : System.Windows.Forms.UserControl
     {
@@ -288,6 +288,7 @@ namespace Mivavan
             pbPause.Image = ilLog.Images[8];
             pbRecord.Image = ilLog.Images[3];
 
+            LogFile.Close();
             Logging = false;
         }
 
@@ -297,6 +298,7 @@ namespace Mivavan
 
             DisablePause();
 
+            if (Logging) LogFile.Close();
             Logging = false;
         }
         #endregion

@@ -128,6 +128,9 @@ namespace Mivavan
 			MacText = BitConverter.ToString(Mac);
 			lMac.Text = MacText;
 
+			// RSN is cleared whenever a new access point is shown, as HighThroughput does with HTData.
+			RSN.Valid = false;
+
 			smi = new SingleMacData();
 
 			ThisFont = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 8, 
@@ -144,6 +147,8 @@ namespace Mivavan
 			MacText = BitConverter.ToString(Mac);
 			lMac.Text = MacText;
 			lSSID.Text = ssid;
+
+			RSN.Valid = false;
 		}
 
 		/// <summary>

@@ -81,8 +81,9 @@ namespace Mivavan
 		}
 
 		/// <summary>
-		/// Bit 0 marks ESS, which makes the entry an AP, otherwise a STA. Bit 4 can only turn Wep
-		/// on, never off, so its effect follows what frame_control already set.
+		/// Bit 0 marks ESS, which makes typestr AP, otherwise STA; type keeps the demodulation type
+		/// from the record. Bit 4 can only turn Wep on, never off, so its effect follows what
+		/// frame_control already set.
 		/// </summary>
 		public ushort capabilities
 		{
@@ -101,12 +102,10 @@ namespace Mivavan
 
 					if(ess)
 					{
-						type = TYPE_AP;
 						typestr = "AP";
 					}
 					else
 					{
-						type = TYPE_STA;
 						typestr = "STA";
 					}
 					if((cap & 0x0010)!=0 )

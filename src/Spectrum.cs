@@ -306,6 +306,10 @@ namespace Mivavan
                   short rssi = Rssi[DataIdx];
                   bool Max = false;
 
+                  // A frozen trace (state 1) keeps the values it had.
+                  if ((g.GetGridType() == (ushort)bagMivavanMetrics.GRIDTYPE_SPECTRUM) && (TraceMask[t] == 1))
+                     continue;
+
                   switch(g.GetGridType())
                   {
                      case (ushort)bagMivavanMetrics.GRIDTYPE_CONSTELLATION:
@@ -1062,7 +1066,7 @@ namespace Mivavan
       /// </summary>
       void pbg_Return(object sender, PresetBG.ReturnEventArgs e)
       {
-         ushort index = (ushort)e.Button;
+         int index = e.Button;
          pbg.Dispose();
          UIPanel.Visible = true;
 
@@ -1086,7 +1090,7 @@ namespace Mivavan
       /// </summary>
       void pa_Return(object sender, PresetA.ReturnEventArgs e)
       {
-         ushort index = (ushort)e.Button;
+         int index = e.Button;
          pa.Dispose();
          UIPanel.Visible = true;
 
@@ -1594,6 +1598,8 @@ namespace Mivavan
          {
             components.Dispose();
          }
+         // timerTrigger is not in components; it must not tick on the disposed grid.
+         timerTrigger.Enabled = false;
          base.Dispose(disposing);
       }
 

@@ -102,7 +102,7 @@ namespace Mivavan
         public void Clear()
         {
             MacList.Clear();
-            // CurrentPage is not reset here, so the caller must keep it within 1..Pages.
+            CurrentPage = 1;
             Pages = 1;
             Invalidate();
         }

@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Mivavan.Tests
+{
+	/// <summary>The single-MAC detail screens, the list page and the log file.</summary>
+	public class DetailTests
+	{
+		static readonly byte[] Corp = { 0x00, 0x0B, 0x86, 0x4A, 0x21, 0xC0 };
+		static readonly byte[] Open = { 0x00, 0x40, 0x96, 0xA1, 0x3C, 0x7E };
+
+		/// <summary>A single-MAC record: a beacon laid out as in a packet record, elements, 252 taps.</summary>
+		static void SingleMac(byte[] mac, string ssid, byte demod, byte[] elements, int peak)
+		{
+			int n = 44 + ssid.Length;                   // the beacon's fields and its SSID and DS elements
+			byte[] d = new byte[n + elements.Length + 252 * 4];
+			Array.Copy(RecordTests.Beacon(mac, ssid, 6, -60), d, n);
+			d[4] = demod;
+			d[38] += (byte)(elements.Length > 0 ? 1 : 0);
+			elements.CopyTo(d, n);
+			BitConverter.GetBytes((short)1000).CopyTo(d, n + elements.Length + peak * 4);
+			byte[] r = Device.Record(18, d);
+			Assert.Equal(0, BAG.ProcessRecord(18, r, (uint)r.Length));
+		}
+
+		static readonly byte[] Rsn = { 48, 20, 1, 0, 0x00, 0x0F, 0xAC, 4, 1, 0, 0x00, 0x0F, 0xAC, 4,
+			1, 0, 0x00, 0x0F, 0xAC, 2, 0x0C, 0 };
+
+		[Fact]
+		public void OfdmSingleMacKeepsItsTypeAndSsid()
+		{
+			BAG.ThisMAC.strSSID = "List";
+			SingleMac(Corp, "CorpNet", SingleMacData.DEMOD_TYPE_OFDM, new byte[0], 200);
+
+			Assert.Equal(SingleMacData.DEMOD_TYPE_OFDM, BAG.SingleMAC.type);
+			Assert.Equal("AP", BAG.SingleMAC.typestr);
+			Assert.Equal(200, BAG.SingleMAC.PeakPos);
+			Assert.Equal("CorpNet", BAG.SingleMAC.strSSID);
+			Assert.Equal(6, BAG.SingleMAC.channel);
+			Assert.Equal("List", BAG.ThisMAC.strSSID);
+		}
+
+		[Fact]
+		public void HtCapabilitiesGiveAMsduLengthAndPcoTime()
+		{
+			byte[] cap = new byte[26];
+			cap[1] = 0x08;                              // bit 11: 7935 octets
+			cap[19] = 0x05;                             // PCO, transition time 2
+			HTData.LoadCapBlock(cap, 0, 26);
+
+			Assert.Equal("7935", HT_Cap.Max_A_MSDU_Len.ToString());
+			Assert.Equal("1.5 ms", HTData.GetPCOTransitionTimeText());
+			cap[1] = 0;
+			HTData.LoadCapBlock(cap, 0, 26);
+			Assert.Equal(3839, HT_Cap.Max_A_MSDU_Len);
+		}
+
+		[Fact]
+		public void SecShowsRsnOnlyForTheAccessPointThatSentIt()
+		{
+			SEC sec = new SEC(Corp, 1, "CorpNet");
+			ListBox lb = sec.Controls.OfType<ListBox>().Single();
+			Func<bool> shown = () => { sec.NewData(BAG.SingleMAC); return lb.Items.Cast<string>().Any(s => s.StartsWith("Version")); };
+
+			SingleMac(Corp, "CorpNet", 1, Rsn, 0);
+			Assert.True(shown());
+			sec.SetParms(Open, 6, "Warehouse");
+			SingleMac(Open, "Warehouse", 0, new byte[0], 0);
+			Assert.False(shown());
+			sec.SetParms(Corp, 1, "CorpNet");
+			SingleMac(Corp, "CorpNet", 1, Rsn, 0);
+			Assert.True(shown());
+
+			new SEC(Open, 6, "Warehouse");
+			SingleMac(Open, "Warehouse", 0, new byte[0], 0);
+			Assert.False(RSN.Valid);
+		}
+
+		[Fact]
+		public void ClearingTheListGoesBackToPageOne()
+		{
+			UIList l = new UIList(new Panel());
+			RecordTests.Tune(2437);
+			for (byte i = 0; i < 11; i++)
+			{
+				byte[] r = RecordTests.Beacon(new byte[] { 0x00, 0x40, 0x96, 7, 7, i }, "N", 6, -60);
+				BAG.ProcessRecord(17, r, (uint)r.Length);
+				l.NewData(BAG.ThisMAC);
+			}
+			l.CurrentPage = l.Pages;
+			Assert.Equal(3, l.CurrentPage);
+
+			l.Clear();
+			Assert.Equal(1, l.CurrentPage);
+			Assert.Equal(1, l.Pages);
+		}
+
+		[Fact]
+		public void RecordPauseRecordStopLeavesOneFileWithTwoHeaders()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "detail-" + Guid.NewGuid().ToString("N") + ".bag");
+			LogPanel lp = new LogPanel(new Form(), 0, 230);
+			lp.Controls.OfType<TextBox>().Single().Text = path;
+			Action<string> press = m => typeof(LogPanel).GetMethod(m, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lp, null);
+			byte[] rec = { 1, 2, 3 };
+
+			press("Record");
+			lp.Log(17, rec, 3);
+			press("Pause");
+			press("Record");
+			lp.Log(17, rec, 3);
+			press("Stop");
+
+			byte[] f = File.ReadAllBytes(path);
+			string text = new string(f.Select(b => (char)b).ToArray());
+			Assert.Equal(2, text.Split(new[] { "BVSBAG" }, StringSplitOptions.None).Length - 1);
+			Assert.Equal(2, text.Split(new[] { "\x11\x03\x00\x01\x02\x03" }, StringSplitOptions.None).Length - 1);
+			File.Delete(path);
+		}
+	}
+}
