@@ -68,6 +68,10 @@ namespace Mivavan
         private void OpenControlRoom()
         {
             this.cp = new ControlPanel(this);
+            // A desktop toolbar takes its height from the client area, which a Windows CE one does
+            // not: the panel docks below it and the window grows by that height.
+            this.cp.BringToFront();
+            this.ClientSize = new Size(this.ClientSize.Width, this.ClientSize.Height + this.tbMain.Height);
         }
 
 		private void tbMain_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
