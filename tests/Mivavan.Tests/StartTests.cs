@@ -50,7 +50,8 @@ namespace Mivavan.Tests
 				cp.Stop();
 				Pump(() => BAG.GPSPowerIsOff, 5);
 				Assert.True(BAG.GPSPowerIsOff);
-				f.Close();
+				BAG.Port.Close();
+				f.Dispose();
 			}
 			finally
 			{

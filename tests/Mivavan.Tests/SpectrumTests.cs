@@ -1,0 +1,111 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Mivavan.Tests
+{
+	public class SpectrumTests
+	{
+		/// <summary>A spectrum record: StartBin 48000, 200 bins of -100 dBm with -50 dBm at peakBin.</summary>
+		static byte[] Sweep(uint peakBin)
+		{
+			byte[] d = new byte[27 + 400];
+			BitConverter.GetBytes(48000u).CopyTo(d, 1);
+			BitConverter.GetBytes(200u).CopyTo(d, 5);
+			BitConverter.GetBytes((ushort)1).CopyTo(d, 9);
+			BitConverter.GetBytes((short)-40).CopyTo(d, 17);
+			BitConverter.GetBytes(48000u).CopyTo(d, 21);
+			BitConverter.GetBytes((ushort)200).CopyTo(d, 25);
+			for (uint i = 0; i < 200; i++)
+				BitConverter.GetBytes((short)((48000 + i == peakBin ? -50 : -100) * 16)).CopyTo(d, 27 + 2 * i);
+			return Device.Record(19, d);
+		}
+
+		static void LoadBands()
+		{
+			// 2400-2500 and 4900-5900 MHz, in MHz*5.
+			byte[] d = new byte[18];
+			BitConverter.GetBytes((ushort)2).CopyTo(d, 0);
+			BitConverter.GetBytes(12000u).CopyTo(d, 2);
+			BitConverter.GetBytes(12500u).CopyTo(d, 6);
+			BitConverter.GetBytes(24500u).CopyTo(d, 10);
+			BitConverter.GetBytes(29500u).CopyTo(d, 14);
+			byte[] r = Device.Record(7, d);
+			BAG.ProcessRecord(7, r, (uint)r.Length);
+		}
+
+		static object Call(object o, string method, params object[] args)
+		{
+			return o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+		}
+
+		[Fact]
+		public void SpectrumRecordReachesTheScreenAtItsBinsAndPeak()
+		{
+			using (Form f = new Form())
+			{
+				Spectrum sp = new Spectrum(f, 52, 0, Color.Black);
+				byte[] r = Sweep(48100);
+				// Two sweeps: the peak of a sweep is taken when the next one starts.
+				for (int n = 0; n < 2; n++)
+				{
+					BAG.ProcessRecord(19, r, (uint)r.Length);
+					sp.Update(BAG.SpecData);
+				}
+				Assert.Equal(48100u, sp.MaxRssiBin);
+				Assert.Equal(-50, BAG.SpecData.rssi[100]);
+				Assert.Equal(2405.0, BAG.SpecData.Center(), 6);
+				Assert.Equal(10.0, BAG.SpecData.Span(), 6);
+				Assert.False(BAG.SpecData.RangeChanged);
+				r[5] = 100;                             // 100 bins: the range moves
+				BAG.ProcessRecord(19, r, (uint)r.Length);
+				Assert.True(BAG.SpecData.RangeChanged);
+				sp.Dispose();
+			}
+		}
+
+		[Fact]
+		public void CentreSpanStartStopStayInTheBand()
+		{
+			LoadBands();
+			SpectrumParms p = BAG.SpecParms;
+			p.StartBin = 48000; p.NumberOfBins = 2000; p.Stride = 1;
+			p.SetCenterFrequency(2410);                 // span 100 shrinks to 20 at the band edge
+			Assert.Equal(48000u, p.StartBin);
+			Assert.Equal(400u, p.NumberOfBins);
+			p.SetSpan(10);
+			Assert.Equal(48100u, p.StartBin);
+			Assert.Equal(200u, p.NumberOfBins);
+			p.SetStop(2450);
+			Assert.Equal(49000u, p.StartBin + p.NumberOfBins);
+			p.SetStart(2420);
+			Assert.Equal(48400u, p.StartBin);
+			Assert.Equal(600u, p.NumberOfBins);
+		}
+
+		[Fact]
+		public void PresetCloseChangesNothingAndChannel14Is2484()
+		{
+			LoadBands();
+			BAG.SpecParms.StartBin = 48000; BAG.SpecParms.NumberOfBins = 2000;
+			Assert.Equal(2484u, BAG.GetFrequency(14));
+			using (Form f = new Form())
+			{
+				Spectrum sp = new Spectrum(f, 52, 0, Color.Black);
+				sp.GetType().GetField("ButtonIndex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sp, 52);
+				Call(sp, "HandleSelectionPanel");
+				Call(sp.Controls.OfType<PresetBG>().Single(), "OnReturn", new PresetBG.ReturnEventArgs(-1));
+				Assert.Equal(48000u, BAG.SpecParms.StartBin);
+				Assert.Equal(2000u, BAG.SpecParms.NumberOfBins);
+
+				Call(sp, "HandleSelectionPanel");
+				Call(sp.Controls.OfType<PresetBG>().Single(), "OnReturn", new PresetBG.ReturnEventArgs(14));
+				Assert.Equal(2484.0, (BAG.SpecParms.StartBin + BAG.SpecParms.NumberOfBins / 2) * 0.05, 6);
+				sp.Dispose();
+			}
+		}
+	}
+}
