@@ -668,8 +668,6 @@ namespace Mivavan
             bd[2] = data[20];
             ThisMAC.strManufacturer = ManID.Lookup(bd);
 
-            UpdateMacList(ThisMAC);
-
 			d += 6;
 			switch (ThisMAC.packet_type)
 			{
@@ -726,6 +724,8 @@ namespace Mivavan
 
 			}
 			if (CurrentChannel > 14) ThisMAC.channel = (byte)CurrentChannel;
+            // The list entry is added once the SSID and channel elements are read.
+            UpdateMacList(ThisMAC);
 
 			if(SecurityCheck)
 			{

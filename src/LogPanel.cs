@@ -308,6 +308,9 @@ namespace Mivavan
         {
             DialogResult result;
 
+            // The log file is already open while recording.
+            if (Logging) return;
+
             FileInfo f = new FileInfo(tbLogFile.Text);
             if (f.Exists)
             {

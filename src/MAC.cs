@@ -193,7 +193,7 @@ namespace Mivavan
 			ChannelText.Left		= 0;   
 			ChannelText.Top			= 240;
 			ChannelText.Width		= 240;
-			ChannelText.Height		= 12;
+			ChannelText.Height		= 13;
 			Font f					= new Font(FontFamily.GenericSansSerif,8,FontStyle.Bold);
 			ChannelText.Font		= f;
 			ChannelText.BackColor	= Color.Black;

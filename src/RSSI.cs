@@ -125,7 +125,7 @@ namespace Mivavan
             this.lRSSI.ForeColor = System.Drawing.Color.White;
             this.lRSSI.Location = new System.Drawing.Point(42, 77);
             this.lRSSI.Name = "lRSSI";
-            this.lRSSI.Size = new System.Drawing.Size(168, 12);
+            this.lRSSI.Size = new System.Drawing.Size(168, 13);
             // 
             // lSSID
             // 
@@ -133,7 +133,7 @@ namespace Mivavan
             this.lSSID.ForeColor = System.Drawing.Color.White;
             this.lSSID.Location = new System.Drawing.Point(42, 64);
             this.lSSID.Name = "lSSID";
-            this.lSSID.Size = new System.Drawing.Size(168, 12);
+            this.lSSID.Size = new System.Drawing.Size(168, 13);
             // 
             // lMac
             // 
@@ -141,7 +141,7 @@ namespace Mivavan
             this.lMac.ForeColor = System.Drawing.Color.White;
             this.lMac.Location = new System.Drawing.Point(42, 51);
             this.lMac.Name = "lMac";
-            this.lMac.Size = new System.Drawing.Size(168, 12);
+            this.lMac.Size = new System.Drawing.Size(168, 13);
             // 
             // pictureBox1
             // 

@@ -60,8 +60,8 @@ namespace Mivavan.Tests
 					p.rssi = rssi;
 					l.NewData(p);
 				}
-				Sort d = new Sort(BAG.SortType);
-				Field<RadioButton>(d, "rbRSSI").Checked = true;
+				using (Sort d = new Sort(BAG.SortType))
+					Field<RadioButton>(d, "rbRSSI").Checked = true;
 				l.Sort = BAG.SortType;
 				Assert.Equal(new short[] { -40, -60, -80 }, Field<List<PacketData>>(l, "MacList").Select(p => p.rssi));
 			}

@@ -46,7 +46,7 @@ namespace Mivavan.Tests
 			Assert.Equal(-60, BAG.ThisMAC.rssi);
 			Assert.True(BAG.ThisMAC.Ap);
 			Assert.StartsWith("Aruba", BAG.ThisMAC.strManufacturer);
-			Assert.Contains(BAG.MacList, p => p.strAddress[1] == "00-0B-86-01-02-03" && p.channel == 6);
+			Assert.Contains(BAG.MacList, p => p.strAddress[1] == "00-0B-86-01-02-03" && p.strSSID == "Lab" && p.channel == 6);
 		}
 
 		[Fact]
