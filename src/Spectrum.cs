@@ -1268,7 +1268,8 @@ namespace Mivavan
 
       private void MarkerControlReturn(object sender, MarkerControl.ReturnEventArgs e)
       {
-
+         // Any action in the marker dialog stops tracking, except turning on track (button 4).
+         MarkerTrack = false;
          switch (e.Button)
          {
             case 1:
