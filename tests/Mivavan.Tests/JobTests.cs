@@ -28,8 +28,9 @@ namespace Mivavan.Tests
 		[Fact]
 		public void ChosenChannelsAreSavedAndSwept()
 		{
+			BAG.SetSavedFrequencyList();                // as the MAC tab does before CHAN can be pressed
 			ChannelSelection d = new ChannelSelection();
-			d.Show();
+			Call(d, "ChannelSelection_Load");
 			Call(d, "ClearBG_Click");
 			Call(d, "ClearAH_Click");
 			Field<CheckBox[]>(d, "bg_channels")[1].Checked = true;
