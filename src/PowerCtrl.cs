@@ -151,6 +151,11 @@ namespace Mivavan
 				Rectangle r = new Rectangle(8, top , 16, h);
 				e.Graphics.FillRectangle(b, r);
 			}
+			else
+			{
+				// The background is not painted, so the off phase clears the symbol itself.
+				e.Graphics.Clear(this.BackColor);
+			}
 		}
 
 		private void timer1_Tick(object sender, System.EventArgs e)

@@ -296,17 +296,27 @@ static void send_band_data(void)
 }
 
 /* Battery (BAG.StoreBatteryLevel, Battery.cs): flags, u16 percent, and with the Coulomb flag
- * u16 battery mV and the raw u16 supply reading (mV = raw * 15500 / 1024). */
+ * u16 battery mV and the raw u16 supply reading (mV = raw * 15500 / 1024).
+ * Without DEVICE_BATTERY in the environment it charges on external power. DEVICE_BATTERY=<percent>
+ * runs it on its battery at that charge: one cell of 3145 mV + 10 mV per percent and a supply of
+ * two such cells, so at 10 % or less both are under the program's low thresholds (3250 mV and
+ * 6500 mV) and above 10 % both are over them. */
 static void send_battery(void)
 {
     enum { COULOMB = 0x01, INACCURATE = 0x02, EXTERNAL_POWER = 0x04, USE_CAPACITY = 0x08 };
     struct record r = { .n = 0 };
+    const char *on_battery = getenv("DEVICE_BATTERY");
     long minutes = (long)(time(NULL) - started) / 60;
     unsigned percent = 80 + (unsigned)(minutes > 20 ? 20 : minutes);  /* charging on external power */
     unsigned battery_mv = 3600 + 5 * percent;
     unsigned supply_raw = 330;                                        /* 330 * 15500 / 1024 = 4995 mV */
 
-    put8(&r, COULOMB | EXTERNAL_POWER);
+    if (on_battery != NULL) {
+        percent = (unsigned)atoi(on_battery);
+        battery_mv = 3145 + 10 * percent;
+        supply_raw = 2 * battery_mv * 1024 / 15500;
+    }
+    put8(&r, on_battery != NULL ? COULOMB : COULOMB | EXTERNAL_POWER);
     put16(&r, percent);
     put16(&r, battery_mv);
     put16(&r, supply_raw);

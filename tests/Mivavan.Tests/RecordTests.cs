@@ -103,5 +103,24 @@ namespace Mivavan.Tests
 			Assert.Equal(7750, Battery.SupplyVoltage);
 			Assert.False(Battery.Low);
 		}
+
+		[Fact]
+		public void LowBatteryIndicatorBlinks()
+		{
+			Battery.Flags = 0x01;                       // Coulomb counter, on battery
+			Battery.Percent = 5;
+			using (PowerCtrl pc = new PowerCtrl())
+			using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(32, 32))
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
+			{
+				var paint = typeof(PowerCtrl).GetMethod("PowerCtrl_Paint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				object[] args = { pc, new System.Windows.Forms.PaintEventArgs(g, new System.Drawing.Rectangle(0, 0, 32, 32)) };
+				paint.Invoke(pc, args);                 // off
+				paint.Invoke(pc, args);                 // on: the level line at the bottom
+				Assert.Equal(System.Drawing.Color.Red.ToArgb(), bmp.GetPixel(8, 26).ToArgb());
+				paint.Invoke(pc, args);                 // off again: the line is gone
+				Assert.NotEqual(System.Drawing.Color.Red.ToArgb(), bmp.GetPixel(8, 26).ToArgb());
+			}
+		}
 	}
 }
