@@ -42,6 +42,10 @@ namespace Mivavan
 				{
 					components.Dispose();
 				}
+				WhitePen.Dispose();
+				BlackPen.Dispose();
+				TextFont.Dispose();
+				TextFormat.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -148,6 +152,7 @@ namespace Mivavan
 			// A new brush is built on every paint so a changed ForeColor shows at once.
 			TextBrush =  new SolidBrush(ForeColor);
 			pe.Graphics.DrawString(Text,TextFont,TextBrush,ClientRectangle,TextFormat);
+			TextBrush.Dispose();
 			base.OnPaint (pe);
 		}
 

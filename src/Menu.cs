@@ -188,6 +188,9 @@ namespace Mivavan
             sf.Alignment = StringAlignment.Center;
 
             g.DrawString(ItemText[idx], f, b, r, sf);
+            f.Dispose();
+            b.Dispose();
+            sf.Dispose();
         }
 
         /// <summary>

@@ -30,7 +30,8 @@ namespace Mivavan
 
 		private void InitializeComponent()
 		{
-			this.timer1 = new System.Windows.Forms.Timer();
+			this.components = new System.ComponentModel.Container();
+			this.timer1 = new System.Windows.Forms.Timer(this.components);
 			this.SuspendLayout();
 			// 
 			// timer1
@@ -157,6 +158,12 @@ namespace Mivavan
 						textRectangle, sf);
 				}
 			}
+			LiberationMono8.Dispose();
+			BlackBrush.Dispose();
+			RedBrush.Dispose();
+			WhiteBrush.Dispose();
+			BlackPen.Dispose();
+			sf.Dispose();
 		}
 
 		private void timer1_Tick(object sender, System.EventArgs e)

@@ -52,13 +52,14 @@ namespace Mivavan
 		/// </summary>
 		private void InitializeComponent()
 		{
+			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PowerCtrl));
 			this.pVertLeft = new System.Windows.Forms.Panel();
 			this.pVertRight = new System.Windows.Forms.Panel();
 			this.pTop = new System.Windows.Forms.Panel();
 			this.pBottom = new System.Windows.Forms.Panel();
 			this.imageList1 = new System.Windows.Forms.ImageList();
-			this.timer1 = new System.Windows.Forms.Timer();
+			this.timer1 = new System.Windows.Forms.Timer(this.components);
 			this.SuspendLayout();
 			// 
 			// pVertLeft
@@ -134,14 +135,20 @@ namespace Mivavan
 			// If external power then show the plug.
 			if(Mivavan.Battery.ExtPower)
 			{
-				e.Graphics.DrawImage(imageList1.Images[0], 0, 0);
+				using (Image plug = imageList1.Images[0])
+				{
+					e.Graphics.DrawImage(plug, 0, 0);
+				}
 				return;
 			}
 
 			// If the power is less than 10% then blink.
 			if(Mivavan.Battery.Percent > 10 || flasher)
 			{
-				e.Graphics.DrawImage(imageList1.Images[1], 0, 0);
+				using (Image battery = imageList1.Images[1])
+				{
+					e.Graphics.DrawImage(battery, 0, 0);
+				}
 				// Draw the level indicator.
 				Brush b = new SolidBrush(Color.Red);
 				// The fill rises from pixel 27 up to 20 pixels high. At 55 percent, h is 11 and
@@ -150,6 +157,7 @@ namespace Mivavan
 				int top = 27 - h;
 				Rectangle r = new Rectangle(8, top , 16, h);
 				e.Graphics.FillRectangle(b, r);
+				b.Dispose();
 			}
 			else
 			{

@@ -38,15 +38,13 @@ namespace Mivavan
 
         public Sound(string fileName) { m_fileName = fileName; }
 
-        static string FileName;
         /// <summary>
         /// Returns at once. The resource name is in the form "Namespace.file.wav" and is read later
         /// by ThreadProc.
         /// </summary>
         public static void Play(string name)
         {
-            FileName = name;
-            ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadProc));
+            ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadProc), name);
         }
 
         static private void ThreadProc(Object stateInfo)
@@ -55,7 +53,7 @@ namespace Mivavan
             byte[] wavBytes;
             // GetManifestResourceStream returns null for an unknown resource name, and the next
             // line would then throw on the pool thread.
-            System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(FileName);
+            System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream((string)stateInfo);
 
             length = (int)stream.Length;
             wavBytes = new byte[length];
@@ -64,8 +62,9 @@ namespace Mivavan
 
             IntPtr hModule = IntPtr.Zero;
             // SND_MEMORY makes PlaySound treat the byte array as the WAV image itself rather than
-            // as a file name.
-            WCE_PlaySoundBytes(wavBytes, hModule, (int)Flags.SND_ASYNC | (int)Flags.SND_MEMORY);
+            // as a file name. SND_SYNC keeps the array pinned until the sound ends; this pool
+            // thread waits for it, not the caller.
+            WCE_PlaySoundBytes(wavBytes, hModule, (int)Flags.SND_SYNC | (int)Flags.SND_MEMORY);
         }
     }
 

@@ -33,9 +33,10 @@ namespace Mivavan
 
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SpinnerCtrl));
             this.ilSpinner = new System.Windows.Forms.ImageList();
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
             // 
             // ilSpinner
@@ -83,7 +84,10 @@ namespace Mivavan
 
         private void SpinnerCtrl_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-            e.Graphics.DrawImage(ilSpinner.Images[index], 0, 0);
+            using (Image frame = ilSpinner.Images[index])
+            {
+                e.Graphics.DrawImage(frame, 0, 0);
+            }
         }
 
         /// <summary>

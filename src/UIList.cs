@@ -194,7 +194,10 @@ namespace Mivavan
             // Draws into an off-screen bitmap and then blits it, which together with the empty
             // OnPaintBackground keeps repaints from flickering.
             Graphics gg = Graphics.FromImage(MemBmp);
-            gg.DrawImage(imageList1.Images[0], 0, 0);
+            using (Image background = imageList1.Images[0])
+            {
+                gg.DrawImage(background, 0, 0);
+            }
 
             Brush br;
             StringFormat fmt = new StringFormat();
@@ -265,6 +268,8 @@ namespace Mivavan
 
 
             gg.Dispose();
+            fmt.Dispose();
+            My8F.Dispose();
         }
 
         protected virtual void OnReturn(ReturnEventArgs e)

@@ -122,5 +122,18 @@ namespace Mivavan.Tests
 				Assert.NotEqual(System.Drawing.Color.Red.ToArgb(), bmp.GetPixel(8, 26).ToArgb());
 			}
 		}
+
+		[Fact]
+		public void PowerTabTimerStopsWhenTheTabCloses()
+		{
+			using (System.Windows.Forms.Control parent = new System.Windows.Forms.Control())
+			{
+				Power pwr = new Power(parent);
+				var timer1 = typeof(Power).GetField("timer1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				System.Windows.Forms.Timer t = (System.Windows.Forms.Timer)timer1.GetValue(pwr);
+				pwr.Dispose();                          // leaving the tab
+				Assert.False(t.Enabled);
+			}
+		}
 	}
 }

@@ -58,5 +58,15 @@ namespace Mivavan.Tests
 				device.Kill();
 			}
 		}
+
+		[Fact]
+		public void SpinnerTimerStopsWhenTheSpinnerIsDisposed()
+		{
+			SpinnerCtrl sc = new SpinnerCtrl();
+			Timer t = (Timer)typeof(SpinnerCtrl).GetField("timer1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sc);
+			Assert.True(t.Enabled);
+			sc.Dispose();
+			Assert.False(t.Enabled);
+		}
 	}
 }
