@@ -184,6 +184,12 @@ namespace Mivavan
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                ThisFont.Dispose();
+                ThisBrush.Dispose();
+                bb.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -194,12 +200,13 @@ namespace Mivavan
         /// </summary>
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AntennaAlignment));
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.lRSSI = new System.Windows.Forms.Label();
             this.lSSID = new System.Windows.Forms.Label();
             this.lMac = new System.Windows.Forms.Label();
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
             // 
             // pictureBox1

@@ -147,13 +147,15 @@ namespace Mivavan
             Rectangle rcBar = GetBarRect();
                         
             // paint bar portion
-            e.Graphics.FillRectangle(new System.Drawing.SolidBrush( this.BarColor ),rcBar);
+            using (System.Drawing.SolidBrush br = new System.Drawing.SolidBrush( this.BarColor ))
+                e.Graphics.FillRectangle(br,rcBar);
 
             // compute fill portion rect
             rcFill = GetFillRect();
             
             // paint fill portion
-            e.Graphics.FillRectangle(new System.Drawing.SolidBrush( this.BackColor ),rcFill);
+            using (System.Drawing.SolidBrush br = new System.Drawing.SolidBrush( this.BackColor ))
+                e.Graphics.FillRectangle(br,rcFill);
             
         }
         

@@ -36,6 +36,12 @@ using System;
 			{
 				components.Dispose();
 			}
+			if (disposing)
+			{
+				ThisFont.Dispose();
+				ThisBrush.Dispose();
+				bb.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
@@ -187,6 +193,7 @@ using System;
 			double deltaarg = offset1-offset;
 			
 			if(deltaarg > Math.PI) deltaarg -= (2 * Math.PI);
+			if(deltaarg < -Math.PI) deltaarg += (2 * Math.PI);
 			double arg;
 
 			for(short i=0; i < points; i++)
@@ -233,7 +240,8 @@ using System;
 			short gy;
 			for(short i = 0; i<22; i++)
 			{
-				q2 = (short)(10*Math.Log10(y[q]/yo));
+				// A bin with no energy, as in a frame of zero taps, sits at the -60 dB floor.
+				q2 = (short)(y[q] > 0 ? 10*Math.Log10(y[q]/yo) : -60);
 				gy = Math.Max(Math.Min((short)0,q2),(short)-60);
 				g.SetPoint(0,(ushort) i,gy);
 				q++;

@@ -30,6 +30,12 @@ namespace Mivavan
 			{
 				components.Dispose();
 			}
+			if (disposing)
+			{
+				ThisFont.Dispose();
+				ThisBrush.Dispose();
+				bb.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
@@ -151,7 +157,7 @@ namespace Mivavan
 
             ushort c;
             uint sum = 0, sum1 = 0, sum2 = 0;
-            uint mean1, mean2Sq;
+            double mean1, mean2Sq;
             uint rms2;
             if (smi.type == 1) c = (ushort)252;
             else c = (ushort)80;
@@ -163,11 +169,14 @@ namespace Mivavan
                 sum2 += (uint)(i * smi.Mp[i].Mag);
             }
 
-            mean1 = sum / sum1;
-            mean2Sq = (sum2 / sum1) * (sum2 / sum1);
+            // A frame with no energy has every sum 0, and so no spread.
+            if (sum1 == 0) sum1 = 1;
+            mean1 = (double)sum / sum1;
+            mean2Sq = ((double)sum2 / sum1) * ((double)sum2 / sum1);
             double x1 = ((double)mean1) - ((double)mean2Sq);
 
-            rms2 = (uint)Math.Sqrt(x1);
+            // Rounding can leave x1 just below 0 for a single path.
+            rms2 = (uint)Math.Sqrt(Math.Max(x1, 0));
 
             b.Value = (Int16)rms2;
             t.SetPoint(0, (Int16)rms2);

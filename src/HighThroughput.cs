@@ -144,6 +144,7 @@ namespace Mivavan
             // Must follow the label updates for the same reason as in the constructor: the pages
             // should show no data until fresh data is available for this address.
             HTData.Reset();
+            tabControl1.TabPages[tabControl1.SelectedIndex].Invalidate();
         }
         /// <summary>
         /// Stores the sample, shows its RSSI and repaints the visible page. smi_in must not be
@@ -787,14 +788,18 @@ namespace Mivavan
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            // Only the designer container is disposed here. The fonts, brush and StringFormat
-            // created in field initialisers are not part of components.
+            // The fonts, brush and StringFormat created in field initialisers are not part of
+            // components, so they are disposed here as well.
             if( disposing )
             {
                 if(components != null)
                 {
                     components.Dispose();
                 }
+                ThisFont.Dispose();
+                TitleFont.Dispose();
+                ThisBrush.Dispose();
+                sf.Dispose();
             }
             base.Dispose(disposing);
         }

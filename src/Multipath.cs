@@ -45,6 +45,10 @@ namespace Mivavan
 				{
 					components.Dispose();
 				}
+				ThisFont.Dispose();
+				RotatedFont.Dispose();
+				ThisBrush.Dispose();
+				bb.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -186,12 +190,13 @@ namespace Mivavan
 			lRSSI.Text = smi.rssi.ToString();
 
 			g.SetDataRangeX(0, numTaps);
-			// Normalises each tap by the total energy. An all-zero profile makes mpsum 0 and
-			// yields NaN.
+			// Normalises each tap by the total energy. An all-zero profile makes mpsum 0, so it
+			// is taken as 1 and every tap plots at 0.
 			for(int i=0; i<numTaps; i++)
 			{
 				mpsum = mpsum + smi.Mp[i].MagSq;
 			}
+			if(mpsum == 0) mpsum = 1;
 
 			for(uint i=0; i<numTaps; i++)
 			{
@@ -226,6 +231,7 @@ namespace Mivavan
 			// A negative LOGFONT height requests an 8-point character height scaled to the screen
 			// DPI.
 			logFont.Height = (int)(-1*8 * gx.DpiY/72);
+			gx.Dispose();
 			// LOGFONT angles are in tenths of a degree, so 270 becomes 2700, text running top to
 			// bottom.
 			logFont.Escapement = angleInDegrees * 10;

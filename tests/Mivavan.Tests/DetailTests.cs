@@ -80,6 +80,55 @@ namespace Mivavan.Tests
 			Assert.False(RSN.Valid);
 		}
 
+		/// <summary>A single-MAC sample whose taps all have magnitude 1000 and turn by step radians each.</summary>
+		static SingleMacData Ramp(double first, double step)
+		{
+			SingleMacData s = new SingleMacData();
+			for (int j = 0; j < 80; j++)
+				s.Mp[j] = new Complex(1000 * Math.Cos(first + step * j), 1000 * Math.Sin(first + step * j));
+			return s;
+		}
+
+		[Fact]
+		public void CfrRemovesThePhaseRampWhicheverWayItWraps()
+		{
+			CFR cfr = new CFR(Corp, 1, "CorpNet");
+			// The phase turns 0.5 rad across the 80 taps and crosses +-pi on the way, so the
+			// response is flat: all of it in bin 0, plotted 11 points right of the start.
+			foreach (double first in new[] { -3.0, 2.9 })
+			{
+				cfr.NewData(Ramp(first, (first < 0 ? -0.5 : 0.5) / 79));
+				Grid g = (Grid)typeof(CFR).GetField("g", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cfr);
+				int[] y = ((System.Drawing.Point[][])typeof(Grid).GetField("pts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g))[0].Select(p => p.Y).ToArray();
+				Assert.Equal(11, Array.IndexOf(y, y.Min()));
+			}
+		}
+
+		[Fact]
+		public void CfrShowsAFrameWithNoEnergyAtTheFloor()
+		{
+			CFR cfr = new CFR(Corp, 1, "CorpNet");
+			cfr.NewData(new SingleMacData());
+			Grid g = (Grid)typeof(CFR).GetField("g", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cfr);
+			Assert.All(((System.Drawing.Point[][])typeof(Grid).GetField("pts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g))[0], p => Assert.Equal(g.GridBottom, p.Y));
+		}
+
+		[Fact]
+		public void DelaySpreadIsTheRmsOfTheTapDelays()
+		{
+			DelaySpread ds = new DelaySpread(Corp, 1, "CorpNet");
+			Label l = ds.Controls.OfType<Label>().Single(c => c.Name == "lRSSI");
+			SingleMacData s = new SingleMacData();
+
+			ds.NewData(s);
+			Assert.Equal("-120/0", l.Text);
+			// Taps 0 and 8 at 10 and 5: mean delay 2.67, spread sqrt(21.33 - 7.11) = 3.77.
+			s.Mp[0] = new Complex(10, 0);
+			s.Mp[8] = new Complex(0, 5);
+			ds.NewData(s);
+			Assert.Equal("-120/3", l.Text);
+		}
+
 		[Fact]
 		public void ClearingTheListGoesBackToPageOne()
 		{
