@@ -56,6 +56,38 @@ namespace Mivavan
 		public GPSData(GPSData sd)
 		{
 			RefDate = new DateTime(1999, 8, 22, 0, 0, 0); // Reference date
+			LatitudeSign = sd.LatitudeSign;
+			Latitude = sd.Latitude;
+			LatDegrees = sd.LatDegrees;
+			Longitude = sd.Longitude;
+			LonDegrees = sd.LonDegrees;
+			AltitudeDirection = sd.AltitudeDirection;
+			Altitude = sd.Altitude;
+			SemiMajorUncertaintyValue = sd.SemiMajorUncertaintyValue;
+			SemiMinorUncertaintyValue = sd.SemiMinorUncertaintyValue;
+			MajorAxisOrientation = sd.MajorAxisOrientation;
+			AltitudeUncertaintyValue = sd.AltitudeUncertaintyValue;
+			Confidence = sd.Confidence;
+			Speed = sd.Speed;
+			Bearing = sd.Bearing;
+			Week = sd.Week;
+			Milliseconds = sd.Milliseconds;
+			Microseconds = sd.Microseconds;
+			Nanoseconds = sd.Nanoseconds;
+			VisSats = sd.VisSats;
+			TrkSats = sd.TrkSats;
+			Dop = sd.Dop;
+			Status = sd.Status;
+			Lock2D = sd.Lock2D;
+			Lock3D = sd.Lock3D;
+			Hour = sd.Hour;
+			Minute = sd.Minute;
+			Second = sd.Second;
+			Month = sd.Month;
+			Day = sd.Day;
+			Year = sd.Year;
+			WeekSeconds = sd.WeekSeconds;
+			SubWeekSeconds = sd.SubWeekSeconds;
 		}
 
 		public GPSData()

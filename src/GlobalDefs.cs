@@ -233,15 +233,15 @@ namespace Mivavan
                     if (rssi[i] > PeakRSSI)
                     {
                         PeakRSSI = rssi[i];
-                        // Bins are 0.05 units wide. With FirstBin 48000 and i = 1, the peak is at
-                        // 48000 * 0.05 = 2400.
-                        PeakFrequency = (FirstBin + i-1) * 0.05;
+                        // Bins are 0.05 units wide and Stride bins apart. With FirstBin 48000,
+                        // Stride 1 and i = 1, the peak is at 48001 * 0.05 = 2400.05.
+                        PeakFrequency = (FirstBin + i * Stride) * 0.05;
                     }
                 ptr += 2;
             }
-            // With StartBin 48000 and TotalBins 200: center = (48000 + 100) * 0.05 = 2405, and
-            // span = 200 * 1 * 0.05 = 10.
-            double center = (StartBin + (TotalBins / 2)) * 0.05;
+            // With StartBin 48000, TotalBins 200 and Stride 1: center = (48000 + 100) * 0.05 =
+            // 2405, and span = 200 * 1 * 0.05 = 10.
+            double center = (StartBin + (TotalBins * Stride / 2)) * 0.05;
             double span = (TotalBins * Stride * 0.05);
             CenterF = center;
             SpanF = span;

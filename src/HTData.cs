@@ -239,18 +239,22 @@ namespace Mivavan
             return "----------";
         }
 
+        /// <summary>
+        /// HT_Info keeps the granularity already scaled from its code to 5 to 40 ms.
+        /// </summary>
         public static string ServiceIntervalGranularityText()
         {
-            switch (HT_Cap.TBC_MG)
+            switch (HT_Info.ServiceIntervalGranularity)
             {
-                case 0:
-                    return "None";
-                case 1:
-                    return "Above Primary";
-                case 2:
-                    return "Reserved";
-                case 3:
-                    return "Below Primary";
+                case 5:
+                case 10:
+                case 15:
+                case 20:
+                case 25:
+                case 30:
+                case 35:
+                case 40:
+                    return HT_Info.ServiceIntervalGranularity.ToString() + " ms";
             }
 
             return "----------";

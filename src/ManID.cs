@@ -55,6 +55,7 @@ namespace Mivavan
 				}
 			}
 			while(!found && hi >= lo);
+			myS.Close();
 
 			if(!found)
 			{

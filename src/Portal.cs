@@ -20,8 +20,9 @@ namespace Mivavan {
             public RecordEventArgs(byte id, byte[] data, uint length) {
                 this.id = id;
                 this.length = length;
-                this.data = new byte[length];
-                this.data = data;
+                // A copy of the whole record buffer: the parser's is cleared for the next record.
+                this.data = new byte[data.Length];
+                data.CopyTo(this.data, 0);
             }
             public int ID {
                 get { return id; }

@@ -48,8 +48,8 @@ namespace Mivavan
 
 		/// <summary>
 		/// Layout: a UInt16 band count, then pairs of UInt32 start and stop values, each multiplied
-		/// by 4 into the band array. Reading ends once the offset reaches length, which can leave
-		/// later Band slots null.
+		/// by 4 into the band array. Reading ends once the offset reaches length, and Bands then
+		/// counts only the bands read whole.
 		/// </summary>
 		public void Load(byte[] data, uint length)
 		{
@@ -68,11 +68,17 @@ namespace Mivavan
 				Band[ctr].Start = BitConverter.ToUInt32(data,i)*4;
 				i+=4;
 				if(i>=length)
+				{
+					Bands = ctr;
 					break;
+				}
 				Band[ctr].Stop = BitConverter.ToUInt32(data,i)*4;
 				i+=4;
 				if(i>=length)
+				{
+					Bands = (ushort)(ctr+1);
 					break;
+				}
 			}
 			CombineBands();
 

@@ -56,10 +56,12 @@ namespace Mivavan
         /// Reads len bytes from index, clamped to the end of src. Field order: version (2), group
         /// suite (4), pairwise count (2) and suites (4 each), AKM count (2) and suites (4 each),
         /// capabilities (2). Each step stops when its bytes would pass end, so a short element
-        /// leaves the later fields as they were.
+        /// leaves the later fields as they were and Valid false.
         /// </summary>
         public static void LoadData(byte[] src, ushort index, ushort len)
         {
+            Valid = false;
+
             //grab pointer to RSN in byte array
             int o = index;
             int end = Math.Min((int)index + (int)len, src.Length);

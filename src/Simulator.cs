@@ -18,8 +18,9 @@ namespace Mivavan
             {
                 this.id = id;
                 this.length = length;
-                this.data = new byte[length];
-                this.data = data;
+                // A copy of the whole record buffer: the parser's is cleared for the next record.
+                this.data = new byte[data.Length];
+                data.CopyTo(this.data, 0);
             }
 
             public int ID
@@ -52,7 +53,8 @@ namespace Mivavan
 
         protected virtual void OnNewRecord(RecordEventArgs e)
         {
-            NewRecord(this, e);
+            if (NewRecord != null)
+                NewRecord(this, e);
         }
         #endregion
 
@@ -64,13 +66,14 @@ namespace Mivavan
         public Simulator()
         {
             Thread gen = new Thread(new ThreadStart(Generate));
+            gen.IsBackground = true;
             gen.Start();
         }
 
         /// <summary>
-        /// Runs forever on the thread started in the constructor and produces one batch every 100
-        /// ms. BAG.SimMode is read again on each pass, so a mode change takes effect on the next
-        /// tick. Values other than 0, 1 and 2 only sleep.
+        /// Runs until the application exits, on the background thread started in the constructor,
+        /// and produces one batch every 100 ms. BAG.SimMode is read again on each pass, so a mode
+        /// change takes effect on the next tick. Values other than 0, 1 and 2 only sleep.
         /// </summary>
         private void Generate()
         {
@@ -822,10 +825,10 @@ namespace Mivavan
             }
             for (int i = 0; i < number_of_points; i++)
             {
-                l[i] = 0;
+                double sum = 0;
                 for (int j = 0; j < number_of_points; j++)
-                    l[i] += (short)(s1[(j + i) % number_of_points] * e1[i]);
-                l[i] *= 5;
+                    sum += s1[(j + i) % number_of_points] * e1[j];
+                l[i] = (short)(sum * 5);
             }
         }
 

@@ -129,12 +129,19 @@ namespace Mivavan
 		public SingleMacData(SingleMacData mi)
 		{
 			channel			=	mi.channel;
-			strAddress		=	mi.strAddress;
+			mi.strAddress.CopyTo(strAddress, 0);
 			rssi			=	mi.rssi;
 			strManufacturer	=	mi.strManufacturer;
 			strSSID			=	mi.strSSID;
 			type			=	mi.type;
-			mac				=	mi.mac;
+			typestr			=	mi.typestr;
+			mi.mac.CopyTo(mac, 0);
+			fc				=	mi.fc;
+			packet_type		=	mi.packet_type;
+			Wep				=	mi.Wep;
+			cap				=	mi.cap;
+			ess				=	mi.ess;
+			ibss			=	mi.ibss;
 			PeakPos			=	mi.PeakPos;
 			for(int ctr=0;ctr<252;ctr++)
 			{

@@ -60,6 +60,15 @@ namespace Mivavan.Tests
 		}
 
 		[Fact]
+		public void HtOperationGivesServiceIntervalGranularity()
+		{
+			byte[] info = new byte[22];
+			info[1] = 0x20;                             // bits 5-7: code 1, 10 ms
+			HTData.LoadInfoBlock(info, 0, 22);
+			Assert.Equal("10 ms", HTData.ServiceIntervalGranularityText());
+		}
+
+		[Fact]
 		public void SecShowsRsnOnlyForTheAccessPointThatSentIt()
 		{
 			SEC sec = new SEC(Corp, 1, "CorpNet");
@@ -127,6 +136,19 @@ namespace Mivavan.Tests
 			s.Mp[8] = new Complex(0, 5);
 			ds.NewData(s);
 			Assert.Equal("-120/3", l.Text);
+		}
+
+		[Fact]
+		public void SecDropsRsnWhenTheNextElementLacksCapabilities()
+		{
+			SEC sec = new SEC(Corp, 1, "CorpNet");
+			ListBox lb = sec.Controls.OfType<ListBox>().Single();
+			SingleMac(Corp, "CorpNet", 1, Rsn, 0);
+			byte[] cut = Rsn.Take(Rsn.Length - 2).ToArray();
+			cut[1] -= 2;                                // no RSN capabilities
+			SingleMac(Corp, "CorpNet", 1, cut, 0);
+			sec.NewData(BAG.SingleMAC);
+			Assert.DoesNotContain(lb.Items.Cast<string>(), s => s.StartsWith("Version"));
 		}
 
 		[Fact]

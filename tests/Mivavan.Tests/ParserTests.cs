@@ -6,7 +6,7 @@ namespace Mivavan.Tests
 {
 	public class ParserTests
 	{
-		static bool Feed(byte[] bytes)
+		internal static bool Feed(byte[] bytes)
 		{
 			Parser.Reset();
 			bool complete = false;
@@ -26,6 +26,16 @@ namespace Mivavan.Tests
 			Assert.Equal(1, Parser.RecordID);
 			Assert.Equal(3u, Parser.RecordLength);
 			Assert.Equal(new byte[] { 0x11, 0x22, 0x32 }, new byte[] { Parser.RecordData[0], Parser.RecordData[1], Parser.RecordData[2] });
+		}
+
+		[Fact]
+		public void RecordEventKeepsItsDataAfterTheParserResets()
+		{
+			Assert.True(Feed(Device.Frame(1, 0x41, 0x42)));
+			// As Portal raises NewRecord and then resets the parser for the next record.
+			Portal.RecordEventArgs e = new Portal.RecordEventArgs(Parser.RecordID, Parser.RecordData, Parser.RecordLength);
+			Parser.Reset();
+			Assert.Equal(new byte[] { 0x41, 0x42 }, new byte[] { e.Data[0], e.Data[1] });
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Xunit;
 
 namespace Mivavan.Tests
@@ -87,6 +88,36 @@ namespace Mivavan.Tests
 		}
 
 		[Fact]
+		public void CopiedGpsFixKeepsPositionTimeAndLock()
+		{
+			byte[] d = new byte[49];
+			d[5] = 0x40;                                // latitude 45 degrees
+			d[29] = 0x03; d[30] = 0xE8;                 // week 1000
+			d[48] = 0x80;                               // 3D lock
+			byte[] r = Device.Record(16, d);
+			BAG.ProcessRecord(16, r, (uint)r.Length);
+
+			GPSData c = new GPSData(BAG.ThisGPS);
+			Assert.Equal(45.0, c.LatDegrees, 6);
+			Assert.Equal(2018, c.Year);
+			Assert.True(c.Lock3D);
+		}
+
+		[Fact]
+		public void ShortBandRecordKeepsTheBandsItHolds()
+		{
+			byte[] d = new byte[10];                    // three bands declared, one sent: 2400-2500 MHz
+			BitConverter.GetBytes((ushort)3).CopyTo(d, 0);
+			BitConverter.GetBytes(12000u).CopyTo(d, 2);
+			BitConverter.GetBytes(12500u).CopyTo(d, 6);
+			Assert.True(ParserTests.Feed(Device.Frame(7, d)));
+			BAG.ProcessRecord(Parser.RecordID, Parser.RecordData, Parser.RecordLength);
+
+			Assert.Equal(1, BAG.Rf.Bands);
+			Assert.True(BAG.Rf.InBand(2450.0));
+		}
+
+		[Fact]
 		public void BatteryRecordOnExternalPower()
 		{
 			byte[] d = new byte[7];
@@ -134,6 +165,38 @@ namespace Mivavan.Tests
 				pwr.Dispose();                          // leaving the tab
 				Assert.False(t.Enabled);
 			}
+		}
+
+		/// <summary>A Simulator built without its constructor, whose generator thread never ends.</summary>
+		static Simulator Sim()
+		{
+			return (Simulator)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Simulator));
+		}
+
+		static object Call(Simulator s, string method, params object[] args)
+		{
+			return typeof(Simulator).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(s, args);
+		}
+
+		[Fact]
+		public void SimulatorRecordBeforeAnyHandlerIsDropped()
+		{
+			Simulator s = Sim();
+			byte[] f = Device.Frame(0x12, 1, 2);
+			Call(s, "TriggerEvent", f, f.Length);
+			int id = 0;
+			s.NewRecord += (o, e) => id = e.ID;
+			Call(s, "TriggerEvent", f, f.Length);
+			Assert.Equal(0x12, id);
+		}
+
+		[Fact]
+		public void SimulatedMultipathIsNotAllZero()
+		{
+			Simulator s = Sim();
+			Call(s, "GenerateMultipath", (short)80);
+			short[] l = (short[])typeof(Simulator).GetField("l", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
+			Assert.Contains(l, v => v != 0);
 		}
 	}
 }

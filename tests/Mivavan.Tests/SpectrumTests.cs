@@ -68,6 +68,16 @@ namespace Mivavan.Tests
 		}
 
 		[Fact]
+		public void StridedSweepCentreIsItsMiddle()
+		{
+			byte[] r = Sweep(48100);
+			r[9] = 2;                                   // stride 2: 200 bins cover 20 MHz
+			BAG.ProcessRecord(19, r, (uint)r.Length);
+			Assert.Equal(2410.0, BAG.SpecData.Center(), 6);
+			Assert.Equal(20.0, BAG.SpecData.Span(), 6);
+		}
+
+		[Fact]
 		public void CentreSpanStartStopStayInTheBand()
 		{
 			LoadBands();
