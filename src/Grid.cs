@@ -49,7 +49,7 @@ namespace Mivavan {
             DataVisible[2] = false;
             // Reserves one point per data column for each of the three traces before any range is
             // set.
-            AllocateArrays(2000);
+            AllocateArrays(DataRangeX);
             
             TraceColor[0] = new Pen(Color.FromArgb(128, 255, 128));
             TraceColor[1] = new Pen(Color.FromArgb( 96,  96, 255));
@@ -70,7 +70,7 @@ namespace Mivavan {
             DataVisible[0] = true;
             DataVisible[1] = false;
             DataVisible[2] = false;
-            AllocateArrays(2000);
+            AllocateArrays(DataRangeX);
             
             // Multipath, persistence and histogram grids draw trace 0 in white; the default grid
             // draws it in green.
@@ -93,6 +93,12 @@ namespace Mivavan {
         protected override void Dispose( bool disposing ) {
             if (disposing && (components != null)) {
                 components.Dispose();
+            }
+            if (disposing) {
+                MemBmp.Dispose();
+                p.Dispose();
+                foreach (Pen tp in TraceColor)
+                    tp.Dispose();
             }
             base.Dispose( disposing );
         }
@@ -172,12 +178,12 @@ namespace Mivavan {
         private int DeltaY;
         
         /// <summary>
-        /// Only persistence and histogram switch trace 0 to white here, while the constructor also
-        /// does so for multipath.
+        /// Multipath, persistence and histogram switch trace 0 to white, as the constructor does.
         /// </summary>
         public void SetGridType(ushort GridType) {
             this.GridType = GridType;
             switch (this.GridType) {
+                case GT_MULTIPATH:
                 case GT_PERSISTANCE:
                 case GT_HISTOGRAM:
                     TraceColor[0] = new Pen(Color.White);
@@ -366,6 +372,9 @@ namespace Mivavan {
             }
             e.Graphics.DrawImage(MemBmp, 0, 0);
             MemGraphics.Dispose();
+            f.Dispose();
+            brush.Dispose();
+            wp.Dispose(); gp.Dispose(); rp.Dispose(); bp.Dispose();
 	    }
         private void Grid_MouseDown(object sender, MouseEventArgs e) {
             // Multipath's grid has no Return handler.

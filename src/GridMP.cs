@@ -283,7 +283,10 @@ namespace Mivavan
 
 			Graphics MemGraphics = Graphics.FromImage(MemBmp);
 			
-			MemGraphics.DrawImage(imageList1.Images[0], 0, 0);
+			// Images[0] is a new copy each time.
+			Image GridBmp = imageList1.Images[0];
+			MemGraphics.DrawImage(GridBmp, 0, 0);
+			GridBmp.Dispose();
 
 			for(int t=0; t<3; t++)
 			{
@@ -337,6 +340,9 @@ namespace Mivavan
 
 			e.Graphics.DrawImage(MemBmp, 0, 0);
 			MemGraphics.Dispose();
+			LiberationSans8.Dispose();
+			GreenBrush.Dispose();
+			WhitePen.Dispose(); GreenPen.Dispose(); RedPen.Dispose(); DarkYellowPen.Dispose();
 		}
 
 		private void Grid_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)

@@ -299,8 +299,9 @@ namespace Mivavan
                }
 
                // Each of the three traces is computed from the same stored sample. Only the
-               // spectrum view uses the trace mode; the other views give every trace the same
-               // value.
+               // spectrum view uses the trace mode; the other views update their history once per
+               // sample, for trace 0, and give every trace that value.
+               short view = 0;
                for (ushort t = 0; t < 3; t++)
                {
                   short rssi = Rssi[DataIdx];
@@ -319,11 +320,15 @@ namespace Mivavan
                         break;
 
                      case (ushort)bagMivavanMetrics.GRIDTYPE_PERSISTANCE:
-                        rssi = UpdatePersistance(DataIdx);
+                        if (t == 0)
+                           view = UpdatePersistance(DataIdx);
+                        rssi = view;
                         break;
 
                      case (ushort)bagMivavanMetrics.GRIDTYPE_HISTOGRAM:
-                        rssi = UpdateHistogram(DataIdx);
+                        if (t == 0)
+                           view = UpdateHistogram(DataIdx);
+                        rssi = view;
                         break;
 
                      case (ushort)bagMivavanMetrics.GRIDTYPE_SPECTRUM:
@@ -591,20 +596,22 @@ namespace Mivavan
 
 
       /// <summary>
-      /// Mean of the neighbouring bins in a window of VideoSmoothing/2 on each side, with the right
-      /// end excluded. For example, VideoSmoothing 5 at index 10 averages bins 8 to 11. The window
-      /// is clipped at 0 and at TotalBins.
+      /// Mean of the neighbouring samples, Stride bins apart, in a window of VideoSmoothing/2
+      /// samples on each side, with the right end excluded. For example, VideoSmoothing 5 at index
+      /// 10 with Stride 1 averages bins 8 to 11. The window is clipped at 0 and at the end of the
+      /// range.
       /// </summary>
       private short UpdateVideoSmoothing(uint index, short rssi)
       {
          short total = 0;
+         ushort stride = BAG.SpecData.Stride;
 
-         short left  = (short)Math.Max(0, (long)index - (VideoSmoothing / 2));
-         short right = (short)Math.Min((long)BAG.SpecData.TotalBins, (long)index + (VideoSmoothing / 2));
+         short left  = (short)Math.Max(0, (long)index - (VideoSmoothing / 2) * stride);
+         short right = (short)Math.Min((long)Rssi.Length, (long)index + (VideoSmoothing / 2) * stride);
 
-         short count = (short)(right - left);
+         short count = (short)((right - left + stride - 1) / stride);
 
-         for (short i = left; i < right; i++)
+         for (short i = left; i < right; i += (short)stride)
          {
             total = (short)(total + Rssi[i]);
          }
@@ -809,6 +816,9 @@ namespace Mivavan
             ypos += step;
          }
 
+         tFont.Dispose();
+         tbrush.Dispose();
+         fmt.Dispose();
 
       }
 

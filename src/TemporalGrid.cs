@@ -151,16 +151,16 @@ namespace Mivavan {
 		}
 		/// <summary>
 		/// The trace argument is ignored. Trace 0 shifts one point left, dropping the oldest, and
-		/// the new value goes in at index 159, so pts[0] needs at least 160 points.
+		/// the new value goes in at the last point of the data range.
 		/// </summary>
 		public int SetPoint(int trace, short y)
 		{
 			
-              for(int i=0;i<159;i++)
+              for(int i=0;i<pts[0].Length-1;i++)
 			  {
 				  pts[0][i].Y = pts[0][i+1].Y;
 			  }
-			pts[0][159].Y = (int)(NormalizeY(y));
+			pts[0][pts[0].Length-1].Y = (int)(NormalizeY(y));
 			return(0);
 
 
@@ -264,18 +264,21 @@ namespace Mivavan {
 			Pen p3 = new Pen(Color.Gray);
 
 			Graphics g; 
+			Image back;
 
 			if(GridType==TemporalGrid.GT_SMALL)
 			{
 			g = Graphics.FromImage(MemBmp2);
-			g.DrawImage(this.imageList2.Images[0],0,0);
+			g.DrawImage(back = this.imageList2.Images[0],0,0);
 			}
 			else
 			{
 				g = Graphics.FromImage(MemBmp);
-				g.DrawImage(this.imageList1.Images[0], 0,0);
+				g.DrawImage(back = this.imageList1.Images[0], 0,0);
 		
 			}
+			// Images[0] is a new copy each time.
+			back.Dispose();
 
 			for(int t = 0 ; t < 3 ; t++)
 			{
@@ -295,6 +298,7 @@ namespace Mivavan {
 			}
 
 			g.Dispose();
+			p.Dispose(); p1.Dispose(); p2.Dispose(); p3.Dispose();
 
 		}
 

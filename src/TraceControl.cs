@@ -177,11 +177,14 @@ namespace Mivavan
 		   try
 		   {
               
-			   // Only the first three mask bytes are used, one per row. A value above 4 or a
-			   // shorter mask throws, and the message shows the row reached.
+			   // Only the first three mask bytes are used, one per row; each row's other modes are
+			   // popped. A value above 4 or a shorter mask throws, and the message shows the row
+			   // reached.
 			   for(i=0;i<3;i++)
 			   {
 				   this.state[i]=mask[i];
+				   for(int j=0;j<5;j++)
+					   this.Choice[i,j].Pop();
 				   this.Choice[i,(4-this.state[i])].Push();
 			   }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -149,6 +150,19 @@ namespace Mivavan.Tests
 			SingleMac(Corp, "CorpNet", 1, cut, 0);
 			sec.NewData(BAG.SingleMAC);
 			Assert.DoesNotContain(lb.Items.Cast<string>(), s => s.StartsWith("Version"));
+		}
+
+		[Fact]
+		public void RssiChartTakesItsNewestPointAtTheEndOfAnyRange()
+		{
+			TemporalGrid t = new TemporalGrid(new Panel());
+			Func<Point[]> trace = () => ((Point[][])typeof(TemporalGrid).GetField("pts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(t))[0];
+			foreach (short range in new short[] { 100, 200 })
+			{
+				t.SetDataRangeX(0, range);
+				t.SetPoint(0, -30);                     // the top of the default -30..-110
+				Assert.Equal(0, trace()[range - 1].Y);
+			}
 		}
 
 		[Fact]

@@ -9,19 +9,39 @@ namespace Mivavan.Tests
 {
 	public class SpectrumTests
 	{
-		/// <summary>A spectrum record: StartBin 48000, 200 bins of -100 dBm with -50 dBm at peakBin.</summary>
-		static byte[] Sweep(uint peakBin)
+		/// <summary>A spectrum record: StartBin 48000, 200 bins of -100 dBm with -50 dBm at peakBin, RBW 100 kHz.</summary>
+		static byte[] Sweep(uint peakBin, ushort stride = 1)
 		{
 			byte[] d = new byte[27 + 400];
 			BitConverter.GetBytes(48000u).CopyTo(d, 1);
 			BitConverter.GetBytes(200u).CopyTo(d, 5);
-			BitConverter.GetBytes((ushort)1).CopyTo(d, 9);
+			BitConverter.GetBytes(stride).CopyTo(d, 9);
+			BitConverter.GetBytes((ushort)800).CopyTo(d, 11);
 			BitConverter.GetBytes((short)-40).CopyTo(d, 17);
 			BitConverter.GetBytes(48000u).CopyTo(d, 21);
 			BitConverter.GetBytes((ushort)200).CopyTo(d, 25);
 			for (uint i = 0; i < 200; i++)
-				BitConverter.GetBytes((short)((48000 + i == peakBin ? -50 : -100) * 16)).CopyTo(d, 27 + 2 * i);
+				BitConverter.GetBytes((short)((48000 + i * stride == peakBin ? -50 : -100) * 16)).CopyTo(d, 27 + 2 * i);
 			return Device.Record(19, d);
+		}
+
+		static void Feed(Spectrum sp, byte[] r)
+		{
+			BAG.ProcessRecord(19, r, (uint)r.Length);
+			sp.Update(BAG.SpecData);
+		}
+
+		static void Tap(Spectrum sp, int button)
+		{
+			sp.GetType().GetField("ButtonIndex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sp, button);
+			Call(sp, "HandleSelectionPanel");
+		}
+
+		/// <summary>Taps a panel button and answers its dialog as OK with value.</summary>
+		static void Level(Spectrum sp, int button, int value)
+		{
+			Tap(sp, button);
+			Call(sp.Controls.OfType<LevelEntry>().Single(), "OnReturn", new LevelEntry.ReturnEventArgs(2, value));
 		}
 
 		static void LoadBands()
@@ -70,11 +90,85 @@ namespace Mivavan.Tests
 		[Fact]
 		public void StridedSweepCentreIsItsMiddle()
 		{
-			byte[] r = Sweep(48100);
-			r[9] = 2;                                   // stride 2: 200 bins cover 20 MHz
+			byte[] r = Sweep(48100, 2);                 // stride 2: 200 bins cover 20 MHz
 			BAG.ProcessRecord(19, r, (uint)r.Length);
 			Assert.Equal(2410.0, BAG.SpecData.Center(), 6);
 			Assert.Equal(20.0, BAG.SpecData.Span(), 6);
+		}
+
+		[Fact]
+		public void PersistenceAndHistogramTakeEachSweepOnce()
+		{
+			using (Form f = new Form())
+			{
+				Spectrum sp = new Spectrum(f, 52, 0, Color.Black);
+				sp.MarkerBin = 48100;
+				Level(sp, 62, 3);                       // persistence over 3 sweeps
+				Feed(sp, Sweep(48100));
+				Feed(sp, Sweep(0));
+				Feed(sp, Sweep(0));
+				Assert.Equal(-50, sp.MarkerRSSI);
+				Feed(sp, Sweep(0));
+				Assert.Equal(-100, sp.MarkerRSSI);
+
+				Level(sp, 63, -70);                     // histogram: sweeps at or above -70 dBm
+				Feed(sp, Sweep(48100));
+				Feed(sp, Sweep(48100));
+				Assert.Equal(2, sp.MarkerRSSI);
+				sp.Dispose();
+			}
+		}
+
+		[Fact]
+		public void VideoSmoothingCoversTheWholeRangeWithStride2()
+		{
+			using (Form f = new Form())
+			{
+				Spectrum sp = new Spectrum(f, 52, 0, Color.Black);
+				Tap(sp, 34);
+				Call(sp.Controls.OfType<TraceControl>().Single(), "OnReturn", new TraceControl.ReturnEventArgs(2, new byte[] { 2, 0, 0, 0, 0 }));
+				Feed(sp, Sweep(0, 2));                  // 200 bins, 2 steps apart
+				Level(sp, 32, 300);                     // 3 x RBW
+				sp.MarkerBin = 48300;                   // bin 150
+				Feed(sp, Sweep(0, 2));
+				Assert.Equal(-100, sp.MarkerRSSI);
+				sp.Dispose();
+			}
+		}
+
+		[Fact]
+		public void MarkerMoveStopsTracking()
+		{
+			using (Form f = new Form())
+			{
+				Spectrum sp = new Spectrum(f, 52, 0, Color.Black);
+				Tap(sp, 41);
+				MarkerControl mc = sp.Controls.OfType<MarkerControl>().Single();
+				Call(mc, "OnReturn", new MarkerControl.ReturnEventArgs(1, 1));     // on
+				Call(mc, "OnReturn", new MarkerControl.ReturnEventArgs(4, 1));     // track
+				Feed(sp, Sweep(48050));
+				Feed(sp, Sweep(48050));
+				Assert.Equal(48050u, sp.MarkerBin);
+				Call(mc, "OnReturn", new MarkerControl.ReturnEventArgs(5, 1));     // left 10%
+				Feed(sp, Sweep(48050));
+				Assert.Equal(48030u, sp.MarkerBin);
+				Assert.False(sp.MarkerTrack);
+				sp.Dispose();
+			}
+		}
+
+		[Fact]
+		public void TraceMaskPressesOneModePerRow()
+		{
+			using (Form f = new Form())
+			{
+				TraceControl tc = new TraceControl(f);
+				tc.SetMask(new byte[] { 4, 0, 0, 0, 0 });
+				tc.SetMask(new byte[] { 3, 0, 0, 0, 0 });
+				ColorButton[,] choice = (ColorButton[,])typeof(TraceControl).GetField("Choice", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tc);
+				Assert.Equal(ColorButton.BUTTON_UP, choice[0, 0].State);
+				Assert.Equal(ColorButton.BUTTON_DOWN, choice[0, 1].State);
+			}
 		}
 
 		[Fact]
