@@ -75,7 +75,14 @@ namespace Mivavan
 			// ShowDialog blocks until the security list editor closes, so this dialog stays open
 			// underneath it.
 			box2.ShowDialog();
+			box2.Dispose();
+		}
 
+		private void cbSecurity_CheckedChanged(object sender, System.EventArgs e)
+		{
+			// The list options apply only while filtering by the security list.
+			rbInList.Enabled	= cbSecurity.Checked;
+			rbNotInList.Enabled	= cbSecurity.Checked;
 		}
 
 		private void Ok_Click(object sender, EventArgs e)
@@ -109,8 +116,8 @@ namespace Mivavan
 		/// <summary>
 		/// Designer-built layout. nudRemove allows 5 to 120 seconds and starts at 60. In nudRSSI's
 		/// Decimal arrays the last int -2147483648 sets the sign bit, so the range is -100 to -40
-		/// dBm and it starts at -100. The security radio buttons start disabled, with "not in list"
-		/// checked.
+		/// dBm and it starts at -100. The security radio buttons, with "not in list" checked, start
+		/// disabled; checking the Security box enables them.
 		/// </summary>
 		private void InitializeComponent() 
 		{
@@ -146,6 +153,7 @@ namespace Mivavan
 			this.cbSecurity.Size = new System.Drawing.Size(115, 25);
 			this.cbSecurity.TabIndex = 2;
 			this.cbSecurity.Text = "Security";
+			this.cbSecurity.CheckedChanged += new System.EventHandler(this.cbSecurity_CheckedChanged);
 			// 
 			// rbInList
 			// 

@@ -230,9 +230,9 @@ namespace Mivavan
 		}
 
 		/// <summary>
-		/// Decision is 1 for a step, -1 for cancel, 2 for ok. Convert.ToInt16 throws on ok while
-		/// EntryField is still empty, as it is until a step or SetDefault fills it, and on levels
-		/// outside the Int16 range.
+		/// Decision is 1 for a step, -1 for cancel, 2 for ok. Ok while EntryField is still empty,
+		/// as it is until a step or SetDefault fills it, returns as cancel. Convert.ToInt16 throws
+		/// on levels outside the Int16 range.
 		/// </summary>
 		private void HandleEntryPanel(int ButtonIndex)
 		{
@@ -254,7 +254,10 @@ namespace Mivavan
 					break;
 				case 4:				//ok
 					Sound.Play("Mivavan.claves.wav");
-					OnReturn(new ReturnEventArgs(2,Convert.ToInt16(EntryField.Text)));
+					if(EntryField.Text.Length==0)
+						OnReturn(new ReturnEventArgs(-1,0));
+					else
+						OnReturn(new ReturnEventArgs(2,Convert.ToInt16(EntryField.Text)));
 					break;
 
 			}

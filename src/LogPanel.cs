@@ -39,6 +39,9 @@ namespace Mivavan
                 {
                     components.Dispose();
                 }
+                // A recording still open is closed with the panel.
+                if (Logging) LogFile.Close();
+                Logging = false;
             }
             base.Dispose(disposing);
         }

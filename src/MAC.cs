@@ -72,7 +72,8 @@ namespace Mivavan
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.ChannelChangeTimer = new System.Windows.Forms.Timer();
+			this.components = new System.ComponentModel.Container();
+			this.ChannelChangeTimer = new System.Windows.Forms.Timer(this.components);
 			this.SuspendLayout();
 			// 
 			// ChannelChangeTimer
@@ -434,9 +435,9 @@ namespace Mivavan
 		void  SetSingleScreen(short screen)
 		{
 			System.Windows.Forms.UserControl act=null;
-			// Screen buttons are shown even for SMS_NONE; ReturnBtn_Click relies on the SMS_NONE
-			// branch not hiding them, since it re-enables only the list controls.
-			SetSingleButtons(true);
+			// Screen buttons are hidden for SMS_NONE, where ReturnBtn_Click shows the list controls
+			// on the same row.
+			SetSingleButtons(screen!=SMS_NONE);
 			switch(screen)
 			{
 				case SMS_MULTIPATH:
@@ -560,6 +561,7 @@ namespace Mivavan
 			ChannelChangeTimer.Enabled=false;
 			ChannelSelection d		=new ChannelSelection();
 			d.ShowDialog();
+			d.Dispose();
 			ChannelPos=0;
 			l.Clear();
 			ChannelChangeTimer.Enabled=true;
@@ -571,6 +573,7 @@ namespace Mivavan
 			ChannelChangeTimer.Enabled=false;
 			Filter d				=new Filter();
 			d.ShowDialog();
+			d.Dispose();
 			ChannelPos=0;
 			ChannelChangeTimer.Enabled=true;
 		}	
@@ -581,6 +584,7 @@ namespace Mivavan
 			ChannelChangeTimer.Enabled=false;
 			Sort d					 = new Sort(BAG.SortType);
 			d.ShowDialog();
+			d.Dispose();
 			l.Sort					 = BAG.SortType;
 			ChannelPos				 = 0;
 			ChannelChangeTimer.Enabled=true;

@@ -123,6 +123,8 @@ namespace Mivavan
 
             mFormGraphics.ReleaseHdc(srcDC);
             dstgfx.ReleaseHdc(dstDC);
+            mFormGraphics.Dispose();
+            dstgfx.Dispose();
 
             // If Restore.Open does not return 0, numbering starts again at 1.
             int nextNumber = 1;
@@ -137,11 +139,13 @@ namespace Mivavan
             // next time.
             if (this.saveSnapDialog.ShowDialog() != DialogResult.OK)
             {
+                myImage.Dispose();
                 return;
             }
 
             string path = this.saveSnapDialog.FileName.ToString();
             myImage.Save(path, ImageFormat.Bmp);
+            myImage.Dispose();
             
             // The counter is advanced only after the bitmap has been written.
             if (Save.Open() == 0)

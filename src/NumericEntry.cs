@@ -109,6 +109,7 @@ namespace Mivavan
 		void HandleEntryPanel(int ButtonIndex)
 		{
 			int example;
+			double value;
 			if(ButtonIndex<=10)
 			{
 				// Digit buttons are 1..10, so index 10 wraps to 0 while 1..9 map to themselves;
@@ -131,11 +132,15 @@ namespace Mivavan
 							EntryField.Text=EntryField.Text.Remove(EntryField.Text.Length-1,1);
 						}
 						break;
+					// With no number entered yet (empty or only the point) recall and store do
+					// nothing.
 					case 13://recall
-						OnReturn(new ReturnEventArgs(1,Convert.ToDouble(EntryField.Text)));
+						if(double.TryParse(EntryField.Text,out value))
+							OnReturn(new ReturnEventArgs(1,value));
 						break;
 					case 14://store
-						OnReturn(new ReturnEventArgs(2,Convert.ToDouble(EntryField.Text)));
+						if(double.TryParse(EntryField.Text,out value))
+							OnReturn(new ReturnEventArgs(2,value));
 						break;
 					case 15:
 						// A second decimal point is refused, so the text keeps at most one.

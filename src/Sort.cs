@@ -18,6 +18,7 @@ namespace Mivavan {
 
         private ColorButton Ok;
         private ColorButton Cancel;
+        private ushort OldSortType;
 
         public Sort(ushort sort_type) {
             //
@@ -26,6 +27,7 @@ namespace Mivavan {
             InitializeComponent();
 
             // Set Current Sort
+            OldSortType = sort_type;
             InitSortType(sort_type);
         }
 
@@ -244,14 +246,15 @@ namespace Mivavan {
         }
 
         /// <summary>
-        /// Both buttons only close the form; the choice has already been stored in BAG.SortType
-        /// when the radio button changed.
+        /// The choice has already been stored in BAG.SortType when the radio button changed, so Ok
+        /// only closes the form and Cancel first puts back the sort it was opened with.
         /// </summary>
         private void Ok_Click(object sender, EventArgs e) {
             Close();
         }
 
         private void Cancel_Click(object sender, EventArgs e) {
+            BAG.SortType = OldSortType;
             Close();
         }
 

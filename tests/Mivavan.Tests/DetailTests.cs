@@ -166,6 +166,26 @@ namespace Mivavan.Tests
 		}
 
 		[Fact]
+		public void ReturnHidesTheDetailButtons()
+		{
+			using (Form f = new Form())
+			{
+				MAC m = new MAC(f, 52, 0);
+				f.Show();
+				Action<string, object> call = (n, a) => typeof(MAC).GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m, new[] { null, a });
+				call("l_Return", new UIList.ReturnEventArgs(Corp, 6, "CorpNet"));
+				Func<string, ColorButton> button = n => (ColorButton)typeof(MAC).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m);
+				Assert.True(button("MultipathBtn").Visible);
+				Assert.False(button("SortBtn").Visible);
+
+				call("ReturnBtn_Click", EventArgs.Empty);
+				Assert.True(button("SortBtn").Visible);
+				foreach (string n in new[] { "ReturnBtn", "MultipathBtn", "HTBtn", "CFRBtn", "SECBtn", "RSSIBtn", "AABtn" })
+					Assert.False(button(n).Visible || button(n).Enabled, n);
+			}
+		}
+
+		[Fact]
 		public void ClearingTheListGoesBackToPageOne()
 		{
 			UIList l = new UIList(new Panel());
@@ -204,6 +224,46 @@ namespace Mivavan.Tests
 			string text = new string(f.Select(b => (char)b).ToArray());
 			Assert.Equal(2, text.Split(new[] { "BVSBAG" }, StringSplitOptions.None).Length - 1);
 			Assert.Equal(2, text.Split(new[] { "\x11\x03\x00\x01\x02\x03" }, StringSplitOptions.None).Length - 1);
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void RecordWhileRecordingKeepsToItsFile()
+		{
+			string first = Path.Combine(Path.GetTempPath(), "detail-" + Guid.NewGuid().ToString("N") + ".bag");
+			string second = Path.ChangeExtension(first, ".2.bag");
+			LogPanel lp = new LogPanel(new Form(), 0, 230);
+			TextBox name = lp.Controls.OfType<TextBox>().Single();
+			Action<string> press = m => typeof(LogPanel).GetMethod(m, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lp, new object[] { null, EventArgs.Empty });
+			byte[] rec = { 1, 2, 3 };
+
+			name.Text = first;
+			press("pbRecord_Click");
+			lp.Log(17, rec, 3);
+			name.Text = second;                         // another file chosen while recording
+			press("pbRecord_Click");
+			lp.Log(17, rec, 3);
+			press("pbStop_Click");
+
+			Assert.False(File.Exists(second));
+			string text = new string(File.ReadAllBytes(first).Select(b => (char)b).ToArray());
+			Assert.Equal(2, text.Split(new[] { "\x11\x03\x00\x01\x02\x03" }, StringSplitOptions.None).Length - 1);
+			File.Delete(first);
+		}
+
+		[Fact]
+		public void ClosingTheWindowWhileRecordingClosesTheLog()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "detail-" + Guid.NewGuid().ToString("N") + ".bag");
+			Form f = new Form();
+			LogPanel lp = new LogPanel(f, 0, 230);
+			lp.Controls.OfType<TextBox>().Single().Text = path;
+			typeof(LogPanel).GetMethod("Record", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lp, null);
+			lp.Log(17, new byte[] { 1, 2, 3 }, 3);
+			f.Dispose();
+
+			using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+				Assert.True(fs.Length > 6);
 			File.Delete(path);
 		}
 	}

@@ -69,6 +69,19 @@ namespace Mivavan.Tests
 		}
 
 		[Fact]
+		public void FilterSecurityBoxEnablesTheListOptions()
+		{
+			using (Filter d = new Filter())
+			{
+				Field<CheckBox>(d, "cbSecurity").Checked = true;
+				Assert.True(Field<RadioButton>(d, "rbInList").Enabled);
+				Assert.True(Field<RadioButton>(d, "rbNotInList").Enabled);
+				Field<CheckBox>(d, "cbSecurity").Checked = false;
+				Assert.False(Field<RadioButton>(d, "rbInList").Enabled);
+			}
+		}
+
+		[Fact]
 		public void SecurityTabAuthorisesAndTheCheckMarksTheOthers()
 		{
 			byte[] good = { 0x00, 0x0B, 0x86, 0x0A, 0x0A, 0x0A };

@@ -211,5 +211,47 @@ namespace Mivavan.Tests
 				sp.Dispose();
 			}
 		}
+
+		[Fact]
+		public void CentreEntryWaitsForANumber()
+		{
+			LoadBands();
+			BAG.SpecParms.StartBin = 48000; BAG.SpecParms.NumberOfBins = 2000;
+			using (Form f = new Form())
+			{
+				Spectrum sp = new Spectrum(f, 52, 0, Color.Black);
+				Tap(sp, 11);
+				NumericEntry ne = sp.Controls.OfType<NumericEntry>().Single();
+				// MHz with nothing entered, then with only the point: the entry stays open.
+				Call(ne, "HandleEntryPanel", 14);
+				Call(ne, "HandleEntryPanel", 15);
+				Call(ne, "HandleEntryPanel", 14);
+				Assert.False(ne.IsDisposed);
+				Call(ne, "HandleEntryPanel", 12);
+				foreach (int key in new[] { 2, 4, 3, 7 })
+					Call(ne, "HandleEntryPanel", key);
+				Call(ne, "HandleEntryPanel", 14);
+				Assert.True(ne.IsDisposed);
+				Assert.Equal(2437.0, (BAG.SpecParms.StartBin + BAG.SpecParms.NumberOfBins / 2) * 0.05, 6);
+				sp.Dispose();
+			}
+		}
+
+		[Fact]
+		public void ResBwOkBeforeTheFirstSweepChangesNothing()
+		{
+			BAG.SpecData = new SpectrumData();          // as at start: no Res BW reported yet
+			ushort resbw = BAG.SpecParms.ResBW;
+			using (Form f = new Form())
+			{
+				Spectrum sp = new Spectrum(f, 52, 0, Color.Black);
+				Tap(sp, 21);
+				LevelEntry le = sp.Controls.OfType<LevelEntry>().Single();
+				Call(le, "HandleEntryPanel", 4);
+				Assert.True(le.IsDisposed);
+				Assert.Equal(resbw, BAG.SpecParms.ResBW);
+				sp.Dispose();
+			}
+		}
 	}
 }
