@@ -526,11 +526,15 @@ namespace Mivavan
                break;
 
             // Averaging runs first and smoothing then replaces its result. When both are above 1,
-            // the smoothing is taken over the raw Rssi array, not over the averaged value.
+            // the smoothing is taken over the raw Rssi array, not over the averaged value. The
+            // average's history takes each sample once, for the first trace in this mode.
             case 2:
                if (ScreenAverages > 1)
                {
-                  rval = UpdateScreenAverage(RangeIdx);
+                  if (Array.IndexOf(TraceMask, (byte)2) == CurrentTrace)
+                     rval = UpdateScreenAverage(RangeIdx);
+                  else
+                     rval = (short)(ScrAvgTotal[RangeIdx] / ScrAvgVals[RangeIdx].Count);
                }
 
                if (VideoSmoothing > 1)

@@ -120,6 +120,24 @@ namespace Mivavan.Tests
 		}
 
 		[Fact]
+		public void ScreenAverageTakesEachSweepOnceForTwoAverageTraces()
+		{
+			using (Form f = new Form())
+			{
+				Spectrum sp = new Spectrum(f, 52, 0, Color.Black);
+				Tap(sp, 34);
+				Call(sp.Controls.OfType<TraceControl>().Single(), "OnReturn", new TraceControl.ReturnEventArgs(2, new byte[] { 2, 2, 0, 0, 0 }));
+				sp.MarkerBin = 48100;
+				Feed(sp, Sweep(0));
+				Level(sp, 31, 3);                       // average of the last 3 sweeps
+				Feed(sp, Sweep(48100));
+				Feed(sp, Sweep(0));
+				Assert.Equal(-75, sp.MarkerRSSI);       // (-50 - 100) / 2: the sweeps since the setting
+				sp.Dispose();
+			}
+		}
+
+		[Fact]
 		public void VideoSmoothingCoversTheWholeRangeWithStride2()
 		{
 			using (Form f = new Form())
