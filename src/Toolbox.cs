@@ -11,8 +11,7 @@ namespace Mivavan
         /// </summary>
         public static void ToBytes(UInt32 src, ref byte[] dest, Int16 offset)
         {
-            byte[] b = new byte[4];
-            b = BitConverter.GetBytes(src);
+            byte[] b = BitConverter.GetBytes(src);
             Buffer.BlockCopy(b, 0, dest, (int)offset, 4);
         }
 
@@ -21,15 +20,13 @@ namespace Mivavan
         /// </summary>
         public static void ToBytes(UInt16 src, ref byte[] dest, Int16 offset)
         {
-            byte[] b = new byte[2];
-            b = BitConverter.GetBytes(src);
+            byte[] b = BitConverter.GetBytes(src);
             Buffer.BlockCopy(b, 0, dest, (int)offset, 2);
         }
 
         public static void ToBytes(Int16 src, ref byte[] dest, Int16 offset)
         {
-            byte[] b = new byte[2];
-            b = BitConverter.GetBytes(src);
+            byte[] b = BitConverter.GetBytes(src);
             Buffer.BlockCopy(b, 0, dest, (int)offset, 2);
         }
 
