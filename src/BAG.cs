@@ -221,7 +221,7 @@ namespace Mivavan
 		{
 			byte[] b = new byte[2];
 
-			b[0] = (byte)cmdSetMode;
+			b[0] = cmdSetMode;
 			b[1] = mode;
 			if(Port!=null)Port.Write(b, (uint)b.Length);
 		}
@@ -304,7 +304,7 @@ namespace Mivavan
 
 			b[0] = cmdSetFrequency;
 
-            Toolbox.ToBytes(frequency, ref b, (short)1);
+            Toolbox.ToBytes(frequency, ref b, 1);
             if (Port != null) 
                 Port.Write(b, (uint)b.Length);
 		}
@@ -395,7 +395,7 @@ namespace Mivavan
             if(Save.Open()==0)
             {
                 string s = "AHScanList" + index.ToString();
-                Save.Value(s, (int)state);
+                Save.Value(s, state);
                 Save.Close();
             }
         }
@@ -404,7 +404,7 @@ namespace Mivavan
             if(Save.Open()==0)
             {
                 string s = "BGScanList" + index.ToString();
-                Save.Value(s, (int)state);
+                Save.Value(s, state);
                 Save.Close();
             }
         }
@@ -414,7 +414,7 @@ namespace Mivavan
             if (Restore.Open() == 0)
             {
                 string s = "AHScanList" + index.ToString();
-                state = (int)Restore.Value(s, 0);
+                state = Restore.Value(s, 0);
                 Restore.Close();
             }
             return state;
@@ -426,7 +426,7 @@ namespace Mivavan
             if (Restore.Open() == 0)
             {
                 string s = "BGScanList" + index.ToString();
-                state = (int)Restore.Value(s, 1);
+                state = Restore.Value(s, 1);
                 Restore.Close();
             }
             return state;
@@ -462,7 +462,7 @@ namespace Mivavan
 		{
 			uint ch;
 			if (channel < 14) ch = (uint)((2412 + (channel - 1) * 5) * 5);
-			else ch = (uint)2484 * 5;
+			else ch = 2484 * 5;
 			return ch;
 		}
 
@@ -475,15 +475,15 @@ namespace Mivavan
         {
             if (Restore.Open() == 0)
             {
-                SpecParms.TriggerPower = (Int16)Restore.Value("ScanData_TrigPower", (short)-80);
-                SpecParms.TriggerDelay = (UInt16)Restore.Value("ScanData_TrigDelay", (ushort)0);
-                SpecParms.RefLevel = (Int16)Restore.Value("ScanData_RefLevel", (short)-70);
+                SpecParms.TriggerPower = Restore.Value("ScanData_TrigPower", (short)-80);
+                SpecParms.TriggerDelay = Restore.Value("ScanData_TrigDelay", (ushort)0);
+                SpecParms.RefLevel = Restore.Value("ScanData_RefLevel", (short)-70);
                 SpecParms.Ranges = (byte)Restore.Value("ScanData_Ranges", 1);
                 SpecParms.StartBin = (UInt32)Restore.Value("ScanData_StartBin", 48000);
                 SpecParms.NumberOfBins = (UInt32)Restore.Value("ScanData_NumberOfBins", 2000);
-                SpecParms.Stride = (UInt16)Restore.Value("ScanData_Stride", (ushort)1);
-                SpecParms.Samples = (UInt16)Restore.Value("ScanData_Samples", (ushort)800);
-                SpecParms.ResBW = (UInt16)Restore.Value("ScanData_ResBW", (ushort)100);
+                SpecParms.Stride = Restore.Value("ScanData_Stride", (ushort)1);
+                SpecParms.Samples = Restore.Value("ScanData_Samples", (ushort)800);
+                SpecParms.ResBW = Restore.Value("ScanData_ResBW", (ushort)100);
                 Restore.Close();
             }
             SetScanData();
@@ -492,22 +492,22 @@ namespace Mivavan
 		public static void SetScanData()
 		{
 			byte[] b = new byte[32];
-			int len = SpecParms.CreatePacket(ref b, (short)1);
+			int len = SpecParms.CreatePacket(ref b, 1);
 			b[0] = cmdSetScanData;
             if (Port != null) 
                 Port.Write(b, (uint)(len + 1));
 			if (Save.Open() == 0)
 			{
-				Save.Value("ScanData_Flags", (UInt16)SpecParms.Flags);
-				Save.Value("ScanData_TrigPower", (Int16)SpecParms.TriggerPower);
-				Save.Value("ScanData_TrigDelay", (UInt16)SpecParms.TriggerDelay);
-				Save.Value("ScanData_RefLevel", (Int16)SpecParms.RefLevel);
+				Save.Value("ScanData_Flags", SpecParms.Flags);
+				Save.Value("ScanData_TrigPower", SpecParms.TriggerPower);
+				Save.Value("ScanData_TrigDelay", SpecParms.TriggerDelay);
+				Save.Value("ScanData_RefLevel", SpecParms.RefLevel);
 				Save.Value("ScanData_Ranges", (short)SpecParms.Ranges);
-				Save.Value("ScanData_StartBin", (UInt32)SpecParms.StartBin);
-				Save.Value("ScanData_NumberOfBins", (UInt32)SpecParms.NumberOfBins);
-				Save.Value("ScanData_Stride", (UInt16)SpecParms.Stride);
-				Save.Value("ScanData_Samples", (UInt16)SpecParms.Samples);
-				Save.Value("ScanData_ResBW", (UInt16)SpecParms.ResBW);
+				Save.Value("ScanData_StartBin", SpecParms.StartBin);
+				Save.Value("ScanData_NumberOfBins", SpecParms.NumberOfBins);
+				Save.Value("ScanData_Stride", SpecParms.Stride);
+				Save.Value("ScanData_Samples", SpecParms.Samples);
+				Save.Value("ScanData_ResBW", SpecParms.ResBW);
 				Save.Close();
 			}
 		}
@@ -700,7 +700,7 @@ namespace Mivavan
 
 							case IE_DS:
 								if (length2 != 0)
-									ThisMAC.channel = (byte)data[d];
+									ThisMAC.channel = data[d];
 								break;
 						}
 						d += length2;
@@ -838,7 +838,7 @@ namespace Mivavan
                                     case IE_DS:
                                         if (length2 == 0)
                                             continue;
-                                        SingleMAC.channel = (byte)data[d];
+                                        SingleMAC.channel = data[d];
                                         break;
                                     case IE_RSN:
                                         if ((length2 + d) > length)
@@ -894,14 +894,14 @@ namespace Mivavan
 
 			double max = 0;
             SingleMAC.PeakPos = 0;
-            if (d < (long)length)
+            if (d < length)
             {
                 for (i = 0; i < dataLength; i++)
                 {
-                    if (d + 2 > (long)length) break;
+                    if (d + 2 > length) break;
                     SingleMAC.Mp[i].re = BitConverter.ToInt16(data, d);
                     d += 2;
-                    if (d + 2 > (long)length) break;
+                    if (d + 2 > length) break;
                     SingleMAC.Mp[i].im = BitConverter.ToInt16(data, d);
                     d += 2;
                     if (SingleMAC.Mp[i].Mag > max)
