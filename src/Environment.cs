@@ -43,7 +43,7 @@ namespace Mivavan
         public int BatteryLifePercent()
         {
             // Returns -1 when the native call does not return 1.
-            if (GetSystemPowerStatusEx(status, false) == 1) return (int)status.BatteryLifePercent;
+            if (GetSystemPowerStatusEx(status, false) == 1) return status.BatteryLifePercent;
             return -1;
         }
 
@@ -51,7 +51,7 @@ namespace Mivavan
         {
             // The Ex2 call returns the number of bytes copied. It counts as success only when that
             // equals the full structure size.
-            if (GetSystemPowerStatusEx2(status2, (uint)Marshal.SizeOf(status2), false) == Marshal.SizeOf(status2)) return (int)status2.BackupBatteryLifePercent;
+            if (GetSystemPowerStatusEx2(status2, (uint)Marshal.SizeOf(status2), false) == Marshal.SizeOf(status2)) return status2.BackupBatteryLifePercent;
             return -1;
         }
 

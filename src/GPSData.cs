@@ -106,13 +106,13 @@ namespace Mivavan
 				// Latitude is an unsigned magnitude scaled so 2^31 equals 90 degrees; the
 				// hemisphere is carried only in LatitudeSign and is not applied here. Example:
 				// 0x40000000 gives 45.0.
-				LatDegrees = (double)((double)Latitude*90.0/Math.Pow(2,31));
+				LatDegrees = (double)Latitude*90.0/Math.Pow(2,31);
 
 				// Longitude is signed, with 2^31 equal to 180 degrees, so negative values fall
 				// west.
 				Longitude = FlipInt32(data, pos);
 				pos += 4;
-				LonDegrees = (double)((double)Longitude/Math.Pow(2,31)*180.0);
+				LonDegrees = (double)Longitude/Math.Pow(2,31)*180.0;
 
 				AltitudeDirection = data[pos];
 				pos++;

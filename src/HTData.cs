@@ -49,7 +49,7 @@ namespace Mivavan
 
             ValidCapFlag = true;
 
-            Buffer.BlockCopy(src, (int)index, CapBlock, 0, (int)Math.Min(CAP_BLOCK_SIZE, len));
+            Buffer.BlockCopy(src, index, CapBlock, 0, Math.Min(CAP_BLOCK_SIZE, len));
 
             HT_Cap.HT_Capabilities_Info = BitConverter.ToUInt16(CapBlock, 0);
             HT_Cap.A_MPDU_Parms = CapBlock[2];
@@ -77,7 +77,7 @@ namespace Mivavan
 
             ValidInfoFlag = true;
 
-            Buffer.BlockCopy(src, (int)index, InfoBlock, 0, (int)Math.Min(INFO_BLOCK_SIZE, len));
+            Buffer.BlockCopy(src, index, InfoBlock, 0, Math.Min(INFO_BLOCK_SIZE, len));
 
             HT_Info.PrimaryChannel = InfoBlock[0];
             // The low two bits give the secondary channel offset, from 0 to 3.

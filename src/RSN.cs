@@ -64,7 +64,7 @@ namespace Mivavan
 
             //grab pointer to RSN in byte array
             int o = index;
-            int end = Math.Min((int)index + (int)len, src.Length);
+            int end = Math.Min(index + len, src.Length);
 
             //Version
             if (o + 2 > end)

@@ -136,7 +136,7 @@ namespace Mivavan
             ushort flags = 0x0;
             // firstbin equals psbin, so on the receiving side Load treats every simulated sweep as
             // a first chunk and resets the peak.
-            uint firstbin = (uint)(psbin);
+            uint firstbin = psbin;
             ushort length = 200;
             byte[] r = new byte[2001];
             // 30 header bytes plus 2 bytes per sample. With length 200 that is 430 bytes, and the
@@ -778,9 +778,9 @@ namespace Mivavan
             {
                 Toolbox.ToBytes(l[i], ref buf, ptr);
                 ptr += 2;
-                buf[ptr] = (byte)0;
+                buf[ptr] = 0;
                 ptr++;
-                buf[ptr] = (byte)0;
+                buf[ptr] = 0;
                 ptr++;
             }
             Parser.Format(buf, (uint)ptr);
@@ -820,8 +820,8 @@ namespace Mivavan
             double[] e1 = new double[number_of_points];
             for (int i = 0; i < number_of_points; i++)
             {
-                s1[i] = x[(int)(i / 4)];
-                e1[i] = s[(int)(i / 4)];
+                s1[i] = x[i / 4];
+                e1[i] = s[i / 4];
             }
             for (int i = 0; i < number_of_points; i++)
             {

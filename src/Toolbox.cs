@@ -12,7 +12,7 @@ namespace Mivavan
         public static void ToBytes(UInt32 src, ref byte[] dest, Int16 offset)
         {
             byte[] b = BitConverter.GetBytes(src);
-            Buffer.BlockCopy(b, 0, dest, (int)offset, 4);
+            Buffer.BlockCopy(b, 0, dest, offset, 4);
         }
 
         /// <summary>
@@ -21,13 +21,13 @@ namespace Mivavan
         public static void ToBytes(UInt16 src, ref byte[] dest, Int16 offset)
         {
             byte[] b = BitConverter.GetBytes(src);
-            Buffer.BlockCopy(b, 0, dest, (int)offset, 2);
+            Buffer.BlockCopy(b, 0, dest, offset, 2);
         }
 
         public static void ToBytes(Int16 src, ref byte[] dest, Int16 offset)
         {
             byte[] b = BitConverter.GetBytes(src);
-            Buffer.BlockCopy(b, 0, dest, (int)offset, 2);
+            Buffer.BlockCopy(b, 0, dest, offset, 2);
         }
 
         public static bool ReturnBool(byte b, byte mask)
