@@ -77,17 +77,17 @@ namespace Mivavan
         {
             PacketData nw = new PacketData(mi);
 
-            bool found = true;
+            bool isNew = true;
 
             foreach (PacketData p in MacList)
             {
                 if (p.strAddress[1] == nw.strAddress[1])
                 {
-                    found = false;
+                    isNew = false;
                     break;
                 }
             }
-            if (found)
+            if (isNew)
             {
                 if (nw.channel == 0) nw.channel = (byte)CurrentChannel;
                 MacList.Add(nw);
