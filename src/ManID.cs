@@ -84,17 +84,17 @@ namespace Mivavan
 		{
 			System.Text.ASCIIEncoding ae = new System.Text.ASCIIEncoding();
 			string str = ae.GetString(b, 0, 6);
-			uint bla = 0;
+			uint key = 0;
 			try
 			{
 				// A malformed key shows a message and compares as 0.
-				bla = uint.Parse(str, System.Globalization.NumberStyles.HexNumber);
+				key = uint.Parse(str, System.Globalization.NumberStyles.HexNumber);
 			}
 			catch(FormatException fe)
 			{
 				MessageBox.Show(fe.ToString());
 			}
-			return bla;
+			return key;
 		}
 	}
 
