@@ -615,7 +615,7 @@ namespace Mivavan
 			ThisGPS.Load(data, length);
 		}
 
-        public static string bbs="";
+        public static string PacketString="";
         private static bool FirstPacket = true;
 		private static short StorePacketData(byte[] data, uint length)
 		{
@@ -632,7 +632,7 @@ namespace Mivavan
                 FirstPacket=false;
             }
 
-            bbs = BitConverter.ToString(data, 0, (int)length);
+            PacketString = BitConverter.ToString(data, 0, (int)length);
 
             if (CurrentChannel == 0)
             {
