@@ -362,12 +362,12 @@ namespace Mivavan
             bool[] savebg = new bool[15];
             bool[] saveah = new bool[26];
             int i;
-            int findex;
+            int state;
             
             for (i = 1; i <= 14; i++)
             {
-                findex = RetrieveBGScanListRegistry(i);
-                if (findex == 1)
+                state = RetrieveBGScanListRegistry(i);
+                if (state == 1)
                 {
                     savebg[i] = true;
                 }
@@ -378,8 +378,8 @@ namespace Mivavan
             }
             for (i = 1; i < 25; i++)
             {
-                findex = RetrieveAHScanListRegistry(i);
-                if (findex == 1)
+                state = RetrieveAHScanListRegistry(i);
+                if (state == 1)
                 {
                     saveah[i] = true;
                 }
