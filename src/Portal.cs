@@ -7,7 +7,7 @@ namespace Mivavan {
 	
 	public class Portal : UserControl {
 
-		private byte[] b = new byte[4096];
+		private byte[] buffer = new byte[4096];
     	private IContainer components;
 		private SerialPort serialPort;
 		private Label lNotify;
@@ -104,12 +104,12 @@ namespace Mivavan {
 		}
 		private void serialPort_DataReceived(object sender, System.IO.Ports.SerialDataReceivedEventArgs e) {
 		    if (serialPort.BytesToRead > 4096) MessageBox.Show("BTR=" + serialPort.BytesToRead.ToString());
-		    // Reads at most 4096 bytes, the size of the buffer b; any remaining bytes are read on
+		    // Reads at most 4096 bytes, the size of the buffer; any remaining bytes are read on
 		    // a later event.
-		    int count = serialPort.Read(b, 0, ((serialPort.BytesToRead < 4096)?serialPort.BytesToRead:4096));
+		    int count = serialPort.Read(buffer, 0, ((serialPort.BytesToRead < 4096)?serialPort.BytesToRead:4096));
             this.count += count;
 			for (int i = 0; i < count; i++) {
-	        	Parser.Process(b[i]);
+	        	Parser.Process(buffer[i]);
 	        	// Each completed record is raised before Reset, because RecordData is a shared
 	        	// buffer that Reset clears.
 	        	if(Parser.RecordComplete()) {
