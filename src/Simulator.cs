@@ -62,7 +62,7 @@ namespace Mivavan
         public int mode;
         private int mac_ctr = 0;
         
-        short[] l;
+        short[] multipath;
         public Simulator()
         {
             Thread gen = new Thread(new ThreadStart(Generate));
@@ -776,7 +776,7 @@ namespace Mivavan
             GenerateMultipath(80);
             for (int i = 0; i < 80; i++)
             {
-                Toolbox.ToBytes(l[i], ref buf, ptr);
+                Toolbox.ToBytes(multipath[i], ref buf, ptr);
                 ptr += 2;
                 buf[ptr] = 0;
                 ptr++;
@@ -794,9 +794,9 @@ namespace Mivavan
         }
 
         /// <summary>
-        /// Fills l with num_points values. num_points must be a multiple of 4: each of the
+        /// Fills multipath with num_points values. num_points must be a multiple of 4: each of the
         /// num_points/4 random seeds is repeated for 4 consecutive points, and any remainder would
-        /// index past the seed arrays. l is replaced on every call.
+        /// index past the seed arrays. multipath is replaced on every call.
         /// </summary>
         private void GenerateMultipath(short num_points)
         {
@@ -815,7 +815,7 @@ namespace Mivavan
                 // below peaks near zero lag.
                 x[i] = pp * s[i] + (1 - pp) * e[i];
             }
-            l = new short[number_of_points];
+            multipath = new short[number_of_points];
             double[] s1 = new double[number_of_points];
             double[] e1 = new double[number_of_points];
             for (int i = 0; i < number_of_points; i++)
@@ -828,7 +828,7 @@ namespace Mivavan
                 double sum = 0;
                 for (int j = 0; j < number_of_points; j++)
                     sum += s1[(j + i) % number_of_points] * e1[j];
-                l[i] = (short)(sum * 5);
+                multipath[i] = (short)(sum * 5);
             }
         }
 

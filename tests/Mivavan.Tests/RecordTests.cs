@@ -195,7 +195,7 @@ namespace Mivavan.Tests
 		{
 			Simulator s = Sim();
 			Call(s, "GenerateMultipath", (short)80);
-			short[] l = (short[])typeof(Simulator).GetField("l", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
+			short[] l = (short[])typeof(Simulator).GetField("multipath", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
 			Assert.Contains(l, v => v != 0);
 		}
 	}
