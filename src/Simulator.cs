@@ -124,7 +124,7 @@ namespace Mivavan
         /// </summary>
         private void GenerateSpectrum()
         {
-            short b;
+            short level;
             byte range = 1;
             uint psbin = 48000;
             uint ptbin = 200;
@@ -168,30 +168,30 @@ namespace Mivavan
             Toolbox.ToBytes(length, ref buf, ptr);
             ptr += 2;
 
-            Random genn = new Random();
+            Random myRandom = new Random();
             // Only the first length bytes of r are used.
-            genn.NextBytes(r);
+            myRandom.NextBytes(r);
             for (int i = 0; i < length; i++)
             {
                 // Noise floor in whole dB. r = 0 gives (-255*10/255) - 90 = -100, and r = 255
                 // gives -90. Integer division keeps this within -100..-90.
-                b = (short)((r[i] - 255) * 10 / 255 - 90);
+                level = (short)((r[i] - 255) * 10 / 255 - 90);
                 // Only the middle half of the bins is raised, i between 51 and 149 when length is
                 // 200, which forms a hump 30 dB above the floor.
                 if (i > (length / 4) && i < (3 * length / 4))
                 {
-                    b += 30;
-                    int zz = i - (length / 2);
-                    // Shapes the hump as 20*log10|sin(u)/u| with u = pi*zz/50. At zz = 25, u =
+                    level += 30;
+                    int offset = i - (length / 2);
+                    // Shapes the hump as 20*log10|sin(u)/u| with u = pi*offset/50. At offset = 25, u =
                     // pi/2 and the ratio is 0.637, about -3.9 dB, which the cast below truncates
                     // to -3.
-                    double bb = 20 * Math.Log10(Math.Abs(Math.Sin(Math.PI * zz / (length / 4.0)) / (Math.PI * zz / (length / 4.0))));
-                    b += (short)bb;
+                    double shape = 20 * Math.Log10(Math.Abs(Math.Sin(Math.PI * offset / (length / 4.0)) / (Math.PI * offset / (length / 4.0))));
+                    level += (short)shape;
                 }
                 // Samples travel in 1/16 dB. For example, -90 dB is sent as -1440, and Load
                 // divides by 16 again.
-                b *= 16;
-                Toolbox.ToBytes(b, ref buf, ptr);
+                level *= 16;
+                Toolbox.ToBytes(level, ref buf, ptr);
                 ptr += 2;
             }
 
