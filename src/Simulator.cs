@@ -143,7 +143,7 @@ namespace Mivavan
             // header plus samples use 429.
             byte[] buf = new byte[30 + length * 2];
             short ptr = 0;
-            buf[ptr] = 0x13;
+            buf[ptr] = BAG.rspSpectrumData;
             ptr++;
             buf[ptr] = range;
             ptr++;
@@ -218,7 +218,7 @@ namespace Mivavan
             ushort duration_id = 17;
             short ptr = 0;
 
-            buf[ptr] = 0x11;
+            buf[ptr] = BAG.rspPacketData;
             ptr++;
             Toolbox.ToBytes(frame_control, ref buf, ptr);
             ptr += 2;
@@ -515,7 +515,7 @@ namespace Mivavan
             ushort duration_id = 17;
             short ptr = 0;
 
-            buf[ptr] = 0x12;
+            buf[ptr] = BAG.rspSingleMacData;
             ptr++;
             Toolbox.ToBytes(frame_control, ref buf, ptr);
             ptr += 2;
