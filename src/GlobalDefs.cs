@@ -39,7 +39,7 @@ namespace Mivavan
             set
             {
                 fc = value;
-                this.packet_type = -1;
+                this.packet_type = PT_OTHER;
                 int ctl = (fc & 0x000c) / 4;
                 int subtype = (fc & 0x00f0) / 16;
                 if (ctl == 0)
