@@ -323,7 +323,7 @@ namespace Mivavan
             FrequencyListAccess = false;
             if (bg != null)
             {
-                for (int i = 1; i <= 14; i++)
+                for (int i = 1; i <= CHANNELCOUNT2GHZ; i++)
                 {
                     if (bg[i])
                     {
@@ -338,7 +338,7 @@ namespace Mivavan
             }
             if (ah != null)
             {
-                for (int i = 1; i < 25; i++)
+                for (int i = 1; i < CHANNELCOUNT5GHZ; i++)
                 {
                     if (ah[i])
                     {
@@ -364,7 +364,7 @@ namespace Mivavan
             int i;
             int state;
             
-            for (i = 1; i <= 14; i++)
+            for (i = 1; i <= CHANNELCOUNT2GHZ; i++)
             {
                 state = RetrieveBGScanListRegistry(i);
                 if (state == 1)
@@ -376,7 +376,7 @@ namespace Mivavan
                     savebg[i] = false;
                 }
             }
-            for (i = 1; i < 25; i++)
+            for (i = 1; i < CHANNELCOUNT5GHZ; i++)
             {
                 state = RetrieveAHScanListRegistry(i);
                 if (state == 1)
@@ -883,7 +883,7 @@ namespace Mivavan
 			}
 
 			int dataLength = 0;
-			if (SingleMAC.type == 0)
+			if (SingleMAC.type == SingleMacData.DEMOD_TYPE_DSSS)
 			{
 				dataLength = 80;
 			}
