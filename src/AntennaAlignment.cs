@@ -85,7 +85,7 @@ namespace Mivavan
 		{
 			// -100 is the bottom of the clamped range, so the next reading becomes the new peak.
 			this.PeakRSSI = -100;
-			t.SetPeak((short)PeakRSSI);
+			t.SetPeak(PeakRSSI);
 			t.Invalidate();
 		}
 	
@@ -112,9 +112,9 @@ namespace Mivavan
 			// The peak only rises here; it drops back only when the Reset Peak button is pressed.
 			if (ThisRSSI > PeakRSSI) {
 				PeakRSSI = ThisRSSI;
-				t.SetPeak((short)PeakRSSI);
+				t.SetPeak(PeakRSSI);
 			}
-			t.SetValue((short)ThisRSSI);
+			t.SetValue(ThisRSSI);
 			t.Invalidate();
 
 			GenerateSound(ThisRSSI);

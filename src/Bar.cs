@@ -110,7 +110,7 @@ namespace Mivavan
             {
                 // Clamps into [Min, Max]. With Min 0 and Max 100, a value of 150 is stored as 100
                 // and -5 as 0.
-                this.BarValue = (short) Math.Max(Math.Min(this.BarMax, value), this.BarMin);
+                this.BarValue = Math.Max(Math.Min(this.BarMax, value), this.BarMin);
                 this.Invalidate();
             }
         }

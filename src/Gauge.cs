@@ -98,7 +98,7 @@ namespace Mivavan
 
 		private static short Clamp(short v)
 		{
-			return (short)Math.Max(Math.Min(v, GaugeMax), GaugeMin);
+			return Math.Max(Math.Min(v, GaugeMax), GaugeMin);
 		}
 
 		/// <summary>
