@@ -110,14 +110,14 @@ using System;
 			this.lSSID.Text = ssid;
 		
 
-			g = new Mivavan.Grid(this,(ushort) 0);
+			g = new Mivavan.Grid(this, 0);
 			g.Top=110 ;
             g.Left = 30;
             g.Visible = true;
             g.Visible = true;
 			g.BackColor = Color.Red;
-			g.SetDataRangeY((short) 0, (short) -60);
-			g.SetGridRangeX((ushort) (2 ), (ushort)202 );
+			g.SetDataRangeY(0, -60);
+			g.SetGridRangeX(2, 202);
 			g.SetGridRangeY(2, 122);
 			g.BringToFront();
               

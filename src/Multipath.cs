@@ -129,7 +129,7 @@ namespace Mivavan
 			lSSID.Text = ssid;
 
 			// The grid sits at (30,110) and maps data 0..100 in Y to grid rows 7..117.
-			g = new Grid((Control)this, 1);
+			g = new Grid(this, 1);
 	
 			g.Top = 110;
 			g.Left = 30;
