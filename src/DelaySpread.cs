@@ -159,8 +159,8 @@ namespace Mivavan
             uint sum = 0, sum1 = 0, sum2 = 0;
             double mean1, mean2Sq;
             uint rms2;
-            if (smi.type == 1) c = (ushort)252;
-            else c = (ushort)80;
+            if (smi.type == 1) c = 252;
+            else c = 80;
 
             for (Int16 i = 0; i < c; i++)
             {
@@ -173,7 +173,7 @@ namespace Mivavan
             if (sum1 == 0) sum1 = 1;
             mean1 = (double)sum / sum1;
             mean2Sq = ((double)sum2 / sum1) * ((double)sum2 / sum1);
-            double x1 = ((double)mean1) - ((double)mean2Sq);
+            double x1 = mean1 - mean2Sq;
 
             // Rounding can leave x1 just below 0 for a single path.
             rms2 = (uint)Math.Sqrt(Math.Max(x1, 0));

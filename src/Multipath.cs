@@ -200,7 +200,7 @@ namespace Mivavan
 
 			for(uint i=0; i<numTaps; i++)
 			{
-				mp[i] = ((double)smi.Mp[i].MagSq / mpsum);
+				mp[i] = smi.Mp[i].MagSq / mpsum;
 				mp[i] *= 100;
 				// Doubled after turning into a percentage, so a tap holding more than half the
 				// energy plots above the top of the 0..100 range.
