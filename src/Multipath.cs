@@ -230,7 +230,7 @@ namespace Mivavan
 
 			// A negative LOGFONT height requests an 8-point character height scaled to the screen
 			// DPI.
-			logFont.Height = (int)(-1*8 * gx.DpiY/72);
+			logFont.Height = (int)(-1*8 * gx.DpiY/DPISETTING);
 			gx.Dispose();
 			// LOGFONT angles are in tenths of a degree, so 270 becomes 2700, text running top to
 			// bottom.
