@@ -289,7 +289,6 @@ namespace Mivavan
             // NewData logs from these fields rather than from its argument, so they must be set
             // before the Invoke below.
             RecID = (byte) e.ID;
-            RecData = new byte[e.Length];
             RecData = e.Data;
             RecLength = e.Length;
             // Startup runs as a chain of requests and replies. Reply 1 asks for the serial number,
