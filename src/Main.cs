@@ -130,7 +130,7 @@ namespace Mivavan
             int nextNumber = 1;
             if (Restore.Open() == 0)
             {
-                nextNumber = (int)Restore.Value("Snapshot_Counter", 1);
+                nextNumber = Restore.Value("Snapshot_Counter", 1);
                 Restore.Close();
             }
 
