@@ -134,7 +134,7 @@ namespace Mivavan
                 Restore.Close();
             }
 
-            this.saveSnapDialog.FileName = ("B" + nextNumber.ToString() + ".bmp").ToString();
+            this.saveSnapDialog.FileName = "B" + nextNumber.ToString() + ".bmp";
             // On cancel nothing is written and the counter stays put, so the same name is offered
             // next time.
             if (this.saveSnapDialog.ShowDialog() != DialogResult.OK)
@@ -143,7 +143,7 @@ namespace Mivavan
                 return;
             }
 
-            string path = this.saveSnapDialog.FileName.ToString();
+            string path = this.saveSnapDialog.FileName;
             myImage.Save(path, ImageFormat.Bmp);
             myImage.Dispose();
             
