@@ -146,7 +146,7 @@ namespace Mivavan
 			SelectBG.Enabled = true;
 			SelectBG.Visible = true;
 			SelectBG.Text = "Select All BG";
-			SelectBG.Type = 0;
+			SelectBG.Type = ColorButton.TYPE_SINGLE_STATE;
 			SelectBG.Click += new System.EventHandler(this.SelectBG_Click);
 			SelectBG.Tag = 1;
 
@@ -164,7 +164,7 @@ namespace Mivavan
 			ClearBG.Enabled = true;
 			ClearBG.Visible = true;
 			ClearBG.Text = "Clear All BG";
-			ClearBG.Type = 0;
+			ClearBG.Type = ColorButton.TYPE_SINGLE_STATE;
 			ClearBG.Click += new System.EventHandler(this.ClearBG_Click);
 			ClearBG.Tag = 1;
 
@@ -182,7 +182,7 @@ namespace Mivavan
 			SelectA.Enabled = true;
 			SelectA.Visible = true;
 			SelectA.Text = "All A";
-			SelectA.Type = 0;
+			SelectA.Type = ColorButton.TYPE_SINGLE_STATE;
 			SelectA.Click += new System.EventHandler(this.SelectA_Click);
 			SelectA.Tag = 1;
 
@@ -200,7 +200,7 @@ namespace Mivavan
 			SelectH.Enabled = true;
 			SelectH.Visible = true;
 			SelectH.Text = "All H";
-			SelectH.Type = 0;
+			SelectH.Type = ColorButton.TYPE_SINGLE_STATE;
 			SelectH.Click += new System.EventHandler(this.SelectH_Click);
 			SelectH.Tag = 1;
 
@@ -218,7 +218,7 @@ namespace Mivavan
 			SelectUNIL.Enabled = true;
 			SelectUNIL.Visible = true;
 			SelectUNIL.Text = "UNII Lo";
-			SelectUNIL.Type = 0;
+			SelectUNIL.Type = ColorButton.TYPE_SINGLE_STATE;
 			SelectUNIL.Click += new System.EventHandler(this.SelectUNIL_Click);
 			SelectUNIL.Tag = 1;
 
@@ -236,7 +236,7 @@ namespace Mivavan
 			SelectUNIM.Enabled = true;
 			SelectUNIM.Visible = true;
 			SelectUNIM.Text = "UNII Mid";
-			SelectUNIM.Type = 0;
+			SelectUNIM.Type = ColorButton.TYPE_SINGLE_STATE;
 			SelectUNIM.Click += new System.EventHandler(this.SelectUNIM_Click);
 			SelectUNIM.Tag = 1;
 
@@ -254,7 +254,7 @@ namespace Mivavan
 			SelectUNIH.Enabled = true;
 			SelectUNIH.Visible = true;
 			SelectUNIH.Text = "UNII Hi";
-			SelectUNIH.Type = 0;
+			SelectUNIH.Type = ColorButton.TYPE_SINGLE_STATE;
 			SelectUNIH.Click += new System.EventHandler(this.SelectUNIH_Click);
 			SelectUNIH.Tag = 1;
 
@@ -272,7 +272,7 @@ namespace Mivavan
 			ClearAH.Enabled = true;
 			ClearAH.Visible = true;
 			ClearAH.Text = "Clear All AH";
-			ClearAH.Type = 0;
+			ClearAH.Type = ColorButton.TYPE_SINGLE_STATE;
 			ClearAH.Click += new System.EventHandler(this.ClearAH_Click);
 			ClearAH.Tag = 1;
 
@@ -290,7 +290,7 @@ namespace Mivavan
 			Ok.Enabled = true;
 			Ok.Visible = true;
 			Ok.Text = "Ok";
-			Ok.Type = 0;
+			Ok.Type = ColorButton.TYPE_SINGLE_STATE;
 			Ok.Click += new System.EventHandler(this.Ok_Click);
 			Ok.Tag = 1;
 
@@ -308,7 +308,7 @@ namespace Mivavan
 			Cancel.Enabled = true;
 			Cancel.Visible = true;
 			Cancel.Text = "Cancel";
-			Cancel.Type = 0;
+			Cancel.Type = ColorButton.TYPE_SINGLE_STATE;
 			Cancel.Click += new System.EventHandler(this.Cancel_Click);
 			Cancel.Tag = 1;
 

@@ -38,7 +38,7 @@ namespace Mivavan
 			Ok.Enabled = true;
 			Ok.Visible = true;
 			Ok.Text = "Ok";
-			Ok.Type = 0;
+			Ok.Type = ColorButton.TYPE_SINGLE_STATE;
 			Ok.Click += new EventHandler(Ok_Click);
 			Ok.Tag = 1;
 		
@@ -56,7 +56,7 @@ namespace Mivavan
 			Cancel.Enabled = true;
 			Cancel.Visible = true;
 			Cancel.Text = "Cancel";
-			Cancel.Type = 0;
+			Cancel.Type = ColorButton.TYPE_SINGLE_STATE;
 			Cancel.Click += new EventHandler(Cancel_Click);
 			Cancel.Tag = 1;
 		}

@@ -73,7 +73,7 @@ namespace Mivavan {
             Ok.Enabled = true;
             Ok.Visible = true;
             Ok.Text = "Ok";
-            Ok.Type = 0;
+            Ok.Type = ColorButton.TYPE_SINGLE_STATE;
             Ok.Click += new EventHandler(this.Ok_Click);
             Ok.Tag = 1;
 
@@ -90,7 +90,7 @@ namespace Mivavan {
             Cancel.Enabled = true;
             Cancel.Visible = true;
             Cancel.Text = "Cancel";
-            Cancel.Type = 0;
+            Cancel.Type = ColorButton.TYPE_SINGLE_STATE;
             Cancel.Click += new EventHandler(this.Cancel_Click);
             Cancel.Tag = 1;
         }
