@@ -105,7 +105,7 @@ namespace Mivavan
 			l.Width					 = 240;
 			l.Visible				 = true;
 			l.Enabled				 = true;
-			l.Sort = 1;//time
+			l.Sort = UIList.SORT_ARRIVAL;//time
 
 			l.Return                += new UIList.ReturnEventHandler(l_Return);
 

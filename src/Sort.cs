@@ -39,19 +39,19 @@ namespace Mivavan {
 
             switch (type) {
 
-            case 1:
+            case UIList.SORT_ARRIVAL:
               rbAppearance.Checked = true;
               break;
-            case 5:
+            case UIList.SORT_CHANNEL:
               rbChannel.Checked = true;
               break;
-            case 2:
+            case UIList.SORT_MAC:
               rbMAC.Checked = true;
               break;
-            case 3:
+            case UIList.SORT_RSSI:
                 rbRSSI.Checked = true;
                 break;
-            case 4:
+            case UIList.SORT_SSID:
                 rbSSID.Checked = true;
                 break;
         }
@@ -214,25 +214,25 @@ namespace Mivavan {
             if (b.Checked) {
                 // Only the button that became checked writes BAG.SortType, so the one being
                 // unchecked leaves it alone.
-                BAG.SortType = 3;
+                BAG.SortType = UIList.SORT_RSSI;
             }
          }
         private void rbAppearance_CheckedChanged(object sender, EventArgs e) {
             RadioButton b = (RadioButton)sender;
             if (b.Checked) {
-                BAG.SortType = 1;
+                BAG.SortType = UIList.SORT_ARRIVAL;
             }
         }
         private void rbMAC_CheckedChanged(object sender, EventArgs e) {
             RadioButton b = (RadioButton)sender;
             if (b.Checked) {
-                BAG.SortType = 2;
+                BAG.SortType = UIList.SORT_MAC;
             }
         }
         private void rbSSID_CheckedChanged(object sender, EventArgs e) {
             RadioButton b = (RadioButton)sender;
             if (b.Checked) {
-                BAG.SortType = 4;
+                BAG.SortType = UIList.SORT_SSID;
             }
         }
 
@@ -240,7 +240,7 @@ namespace Mivavan {
 
             RadioButton b = (RadioButton)sender;
             if (b.Checked) {
-                BAG.SortType = 5;
+                BAG.SortType = UIList.SORT_CHANNEL;
             }
 
         }
