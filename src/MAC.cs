@@ -557,7 +557,6 @@ namespace Mivavan
 		/// </summary>
 		private void ChannelBtn_Click(object sender, System.EventArgs e) 
 		{
-			ColorButton s			=(ColorButton)sender;
 			ChannelChangeTimer.Enabled=false;
 			ChannelSelection d		=new ChannelSelection();
 			d.ShowDialog();
@@ -569,7 +568,6 @@ namespace Mivavan
 
 		private void FilterBtn_Click(object sender, System.EventArgs e) 
 		{
-			ColorButton s			=(ColorButton)sender;
 			ChannelChangeTimer.Enabled=false;
 			Filter d				=new Filter();
 			d.ShowDialog();
@@ -580,7 +578,6 @@ namespace Mivavan
 		
 		private void SortBtn_Click(object sender, System.EventArgs e) 
 		{
-			ColorButton s			 = (ColorButton)sender;
 			ChannelChangeTimer.Enabled=false;
 			Sort d					 = new Sort(BAG.SortType);
 			d.ShowDialog();
