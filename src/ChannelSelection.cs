@@ -313,14 +313,14 @@ namespace Mivavan
 			Cancel.Tag = 1;
 
 			// Set the checkboxes for the current channel selection
-			int freq;
+			int channel;
 			for (int i = 0; i < BAG.FrequencyListLength; i++)
 			{
-				freq = BAG.StepToChannel(BAG.FrequencyList[i]);
-				if (freq <= 14)
-					bg_channels[freq].Checked = true;
+				channel = BAG.StepToChannel(BAG.FrequencyList[i]);
+				if (channel <= 14)
+					bg_channels[channel].Checked = true;
 				else
-					ah_channels[AHBandReverse[freq]].Checked = true;
+					ah_channels[AHBandReverse[channel]].Checked = true;
 
 			}
 		}
