@@ -108,14 +108,14 @@ namespace Mivavan
 
 		void HandleEntryPanel(int ButtonIndex)
 		{
-			int example;
+			int digit;
 			double value;
 			if(ButtonIndex<=10)
 			{
 				// Digit buttons are 1..10, so index 10 wraps to 0 while 1..9 map to themselves;
 				// digits are appended as text and parsed only on store or recall.
-				example=ButtonIndex%10;
-				EntryField.Text=EntryField.Text + example.ToString();
+				digit=ButtonIndex%10;
+				EntryField.Text=EntryField.Text + digit.ToString();
 			}
 			else
 			{
