@@ -54,30 +54,30 @@ namespace Mivavan
         /// </summary>
         public int NewData(PacketData mi)
         {
-            PacketData mope = new PacketData(mi);
+            PacketData incoming = new PacketData(mi);
 
             bool noDup = true;
             foreach (PacketData m in MacList){
                 // All matching entries are updated; no break, since duplicates cannot be added.
-                if (m.strAddress[1] == (mope.strAddress[1])) {
+                if (m.strAddress[1] == (incoming.strAddress[1])) {
                     // An entry first seen as a station can become an AP. Its channel is fixed at
                     // that point, and a channel of 0 falls back to the channel being scanned.
                     if (!m.Ap) {
-                        m.Ap = mope.Ap;
-                        if (mope.channel == 0) {
-                            mope.channel = (byte)BAG.CurrentChannel;
+                        m.Ap = incoming.Ap;
+                        if (incoming.channel == 0) {
+                            incoming.channel = (byte)BAG.CurrentChannel;
                         }
-                        m.channel = mope.channel;
+                        m.channel = incoming.channel;
                     }
                     // RSSI is taken only while the scanner is on the entry's own channel; readings
                     // picked up on other channels are ignored.
                     if (m.channel == BAG.CurrentChannel) {
-                        m.rssi = mope.rssi;
+                        m.rssi = incoming.rssi;
                     }
-                    if (mope.Ap) {
+                    if (incoming.Ap) {
                         // This is so that if Hidden AP's are named in the middle they
                         //	will be renamed with their proper name
-                        m.strSSID = mope.strSSID;
+                        m.strSSID = incoming.strSSID;
                     }
                     noDup = false;
                 }
@@ -86,11 +86,11 @@ namespace Mivavan
             // A new address is added only if it was heard on the current channel, so entries never
             // start with a cross-channel reading.
             if (noDup) {
-                if (mope.channel == 0) {
-                    mope.channel = (byte)BAG.CurrentChannel;
+                if (incoming.channel == 0) {
+                    incoming.channel = (byte)BAG.CurrentChannel;
                 }
-                if (mope.channel == BAG.CurrentChannel) {
-                    MacList.Add(mope);
+                if (incoming.channel == BAG.CurrentChannel) {
+                    MacList.Add(incoming);
                 }
                 // Five rows per page: 0 to 5 entries give 1 page, 6 give 2, 11 give 3.
                 Pages = (ushort)( (MacList.Count - 1)/5 + 1);
