@@ -77,7 +77,7 @@ namespace Mivavan
 
 			RectangleF textRectangle = new RectangleF(10, 150, 220, 30);
 
-			Font LiberationMono8	= new System.Drawing.Font(FontFamily.GenericMonospace, 8, 
+			Font Monospace8	= new System.Drawing.Font(FontFamily.GenericMonospace, 8, 
 				                                               System.Drawing.FontStyle.Bold);
 
 			SolidBrush BlackBrush	= new System.Drawing.SolidBrush(System.Drawing.Color.Black);
@@ -92,7 +92,7 @@ namespace Mivavan
 			
 			if(Battery.UseCapacity == true)
 			{
-				e.Graphics.DrawString("P", LiberationMono8, BlackBrush,
+				e.Graphics.DrawString("P", Monospace8, BlackBrush,
 					new PointF(10, 250), sf);
 			}
 
@@ -107,39 +107,39 @@ namespace Mivavan
 				e.Graphics.DrawRectangle(BlackPen, scaleRectangle);
 
 
-				e.Graphics.DrawString(Battery.Percent.ToString() + "%", LiberationMono8, BlackBrush,
+				e.Graphics.DrawString(Battery.Percent.ToString() + "%", Monospace8, BlackBrush,
 					textRectangle, sf);
 
 				textRectangle.Y = 40;
 				e.Graphics.DrawString("Battery Voltage = " + Battery.BatteryVoltage.ToString() + " mV", 
-					LiberationMono8, BlackBrush,
+					Monospace8, BlackBrush,
 					textRectangle, sf);
 
 				textRectangle.Y = 60;
 				e.Graphics.DrawString("Supply Voltage = " + Battery.SupplyVoltage.ToString() + " mV", 
-					LiberationMono8, BlackBrush,
+					Monospace8, BlackBrush,
 					textRectangle, sf);
 
 				textRectangle.Y = 80;
 				if(Battery.Accurate == false)
 				{
-					e.Graphics.DrawString("Inaccurate", LiberationMono8, BlackBrush,
+					e.Graphics.DrawString("Inaccurate", Monospace8, BlackBrush,
 						textRectangle, sf);
 				}
 				else
 				{
-					e.Graphics.DrawString("Accurate", LiberationMono8, BlackBrush,
+					e.Graphics.DrawString("Accurate", Monospace8, BlackBrush,
 						textRectangle, sf);
 				}
 				textRectangle.Y = 100;
 				if(Battery.ExtPower == false)
 				{
-					e.Graphics.DrawString("Internal Power", LiberationMono8, BlackBrush,
+					e.Graphics.DrawString("Internal Power", Monospace8, BlackBrush,
 						textRectangle, sf);
 				}
 				else
 				{
-					e.Graphics.DrawString("External Power", LiberationMono8, BlackBrush,
+					e.Graphics.DrawString("External Power", Monospace8, BlackBrush,
 						textRectangle, sf);
 				}
 			}
@@ -149,16 +149,16 @@ namespace Mivavan
 
 				if(Battery.Low == true)
 				{
-					e.Graphics.DrawString("Battery is Low", LiberationMono8, BlackBrush,
+					e.Graphics.DrawString("Battery is Low", Monospace8, BlackBrush,
 						textRectangle, sf);
 				}
 				else
 				{
-					e.Graphics.DrawString("Battery is Ok", LiberationMono8, BlackBrush,
+					e.Graphics.DrawString("Battery is Ok", Monospace8, BlackBrush,
 						textRectangle, sf);
 				}
 			}
-			LiberationMono8.Dispose();
+			Monospace8.Dispose();
 			BlackBrush.Dispose();
 			RedBrush.Dispose();
 			WhiteBrush.Dispose();
