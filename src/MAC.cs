@@ -602,8 +602,8 @@ namespace Mivavan
 				}
 				// ChannelPos indexes FrequencyList and is reset to 0 whenever the list changes, so
 				// a stale position never outlives a list update.
-				BAG.SetFrequency((ushort)BAG.FrequencyList[ChannelPos]);
-				ThisChannel = BAG.StepToChannel((ushort)BAG.FrequencyList[ChannelPos]);
+				BAG.SetFrequency(BAG.FrequencyList[ChannelPos]);
+				ThisChannel = BAG.StepToChannel(BAG.FrequencyList[ChannelPos]);
 				UpdateChannelText();
 				ChannelPos++;
 				// Wraps after the last entry so the sweep cycles through the list every
