@@ -47,8 +47,8 @@ namespace Mivavan
 		private Multipath mp;
 		private HighThroughput ht;
 		private AntennaAlignment aa;
-		private short SingleModeScreen = 1;
-		private short OldScreen=0;
+		private short SingleModeScreen = SMS_MULTIPATH;
+		private short OldScreen=SMS_NONE;
 		private ushort ChannelPos;
 		/// <summary> 
 		/// Clean up any resources being used.
