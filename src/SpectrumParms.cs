@@ -43,7 +43,7 @@ namespace Mivavan
             // given bin numbers divided by 4, so the defaults test 12000 and 12500.
             if (Rf == null) return -1;
             if (Rf.InBand(StartBin / 4) == false) return -1;
-            uint Stop = (uint)(StartBin + NumberOfBins * Stride);
+            uint Stop = StartBin + NumberOfBins * Stride;
             if (Rf.InBand(Stop / 4) == false) return -1;
             return 0; //Okay
         }
@@ -82,7 +82,7 @@ namespace Mivavan
             NumberOfBins = Rf.StepCount(NewSpan) / Stride;
             // NumberOfBins / 2 is integer division, so an odd bin count puts the centre half a
             // stride right of middle.
-            StartBin = newCenterBin - (((uint)NumberOfBins / 2) * Stride);
+            StartBin = newCenterBin - ((NumberOfBins / 2) * Stride);
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace Mivavan
             double NewSpan = AdjustSpan(OldCenter, RequestedSpan);
             uint NewCenterBin = Rf.StepCount(OldCenter);
             NumberOfBins = Rf.StepCount(NewSpan) / Stride;
-            StartBin = NewCenterBin - (((uint)NumberOfBins / 2) * Stride);
+            StartBin = NewCenterBin - ((NumberOfBins / 2) * Stride);
         }
         public void SetStart(double RequestedStart)
         {
