@@ -299,7 +299,7 @@ namespace Mivavan
 			Font LiberationSans8	= new System.Drawing.Font(FontFamily.GenericSansSerif, 8, 
 				System.Drawing.FontStyle.Bold);
 
-			Brush GreenBrush		= new System.Drawing.SolidBrush(System.Drawing.Color.White);
+			Brush WhiteBrush		= new System.Drawing.SolidBrush(System.Drawing.Color.White);
 
 			for(int line=0; line<15; line++)
 			{
@@ -307,7 +307,7 @@ namespace Mivavan
 				// drawn at y = -5, partly above the bitmap.
 				if(GridString[line] != "")
 				{
-					MemGraphics.DrawString(GridString[line], LiberationSans8, GreenBrush, 
+					MemGraphics.DrawString(GridString[line], LiberationSans8, WhiteBrush, 
 						5, 5+(line-1)*10);
 				}
 			}
@@ -341,7 +341,7 @@ namespace Mivavan
 			e.Graphics.DrawImage(MemBmp, 0, 0);
 			MemGraphics.Dispose();
 			LiberationSans8.Dispose();
-			GreenBrush.Dispose();
+			WhiteBrush.Dispose();
 			WhitePen.Dispose(); GreenPen.Dispose(); RedPen.Dispose(); DarkYellowPen.Dispose();
 		}
 
