@@ -279,7 +279,7 @@ namespace Mivavan
 			Pen WhitePen			= new Pen(Color.White);
 			Pen GreenPen			= new Pen(Color.FromArgb(128, 255, 128));
 			Pen RedPen				= new Pen(Color.FromArgb(255, 96, 96));
-			Pen DarkYellowPen		= new Pen(Color.Gray);
+			Pen GrayPen				= new Pen(Color.Gray);
 
 			Graphics MemGraphics = Graphics.FromImage(MemBmp);
 			
@@ -342,7 +342,7 @@ namespace Mivavan
 			MemGraphics.Dispose();
 			LiberationSans8.Dispose();
 			WhiteBrush.Dispose();
-			WhitePen.Dispose(); GreenPen.Dispose(); RedPen.Dispose(); DarkYellowPen.Dispose();
+			WhitePen.Dispose(); GreenPen.Dispose(); RedPen.Dispose(); GrayPen.Dispose();
 		}
 
 		private void Grid_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
