@@ -296,7 +296,7 @@ namespace Mivavan
 				}
 			}
 
-			Font LiberationSans8	= new System.Drawing.Font(FontFamily.GenericSansSerif, 8, 
+			Font SansSerif8			= new System.Drawing.Font(FontFamily.GenericSansSerif, 8, 
 				System.Drawing.FontStyle.Bold);
 
 			Brush WhiteBrush		= new System.Drawing.SolidBrush(System.Drawing.Color.White);
@@ -307,7 +307,7 @@ namespace Mivavan
 				// drawn at y = -5, partly above the bitmap.
 				if(GridString[line] != "")
 				{
-					MemGraphics.DrawString(GridString[line], LiberationSans8, WhiteBrush, 
+					MemGraphics.DrawString(GridString[line], SansSerif8, WhiteBrush, 
 						5, 5+(line-1)*10);
 				}
 			}
@@ -340,7 +340,7 @@ namespace Mivavan
 
 			e.Graphics.DrawImage(MemBmp, 0, 0);
 			MemGraphics.Dispose();
-			LiberationSans8.Dispose();
+			SansSerif8.Dispose();
 			WhiteBrush.Dispose();
 			WhitePen.Dispose(); GreenPen.Dispose(); RedPen.Dispose(); GrayPen.Dispose();
 		}
