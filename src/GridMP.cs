@@ -253,8 +253,8 @@ namespace Mivavan
 		/// </summary>
 		private long NormalizeX(uint x)
 		{
-			int xminx = (int)(GridRangeX*(long)(x - DataLeft)/DataRangeX + GridLeft);
-         return(Math.Min(Math.Max(xminx, 0), GridWidth));
+			int pixelX = (int)(GridRangeX*(long)(x - DataLeft)/DataRangeX + GridLeft);
+         return(Math.Min(Math.Max(pixelX, 0), GridWidth));
 		}
 
 		/// <summary>
