@@ -263,11 +263,11 @@ namespace Mivavan
 		/// </summary>
 		private short NormalizeY(int y)
 		{
-			int yminy;
+			int pixelY;
 
-			yminy = GridRangeY*(y - DataTop)/DataRangeY + GridTop;
+			pixelY = GridRangeY*(y - DataTop)/DataRangeY + GridTop;
 
-			return((short)yminy);
+			return((short)pixelY);
 		}
 
 		/// <summary>
