@@ -420,12 +420,11 @@ namespace Mivavan
             else
                disp = "Persist Over: 1 sample";
 
-            // BTN_CENTER is used here only as the text line number, 11.
-            g.SetTextLine(BTN_CENTER, disp);
+            g.SetTextLine(11, disp);
          }
          else
          {
-            g.SetTextLine(BTN_CENTER, "");
+            g.SetTextLine(11, "");
          }
 
 
