@@ -681,15 +681,11 @@ namespace Mivavan
             {
                PersistPeak[index] = -120;
 
-               short temp;
-
                foreach (short ps in PersistVals[index])
                {
-                  temp = ps;
-
-                  if (temp >= PersistPeak[index])
+                  if (ps >= PersistPeak[index])
                   {
-                     PersistPeak[index] = temp;
+                     PersistPeak[index] = ps;
                   }
 
                }
