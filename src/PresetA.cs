@@ -48,8 +48,8 @@ namespace Mivavan
 
                 Channel[i] = new ColorButton();
                 Channel[i].Parent = this;
-                Channel[i].Left = (int)(2 + (i/2)*33);
-                Channel[i].Top = (int)(18 + (i%2)*20);
+                Channel[i].Left = 2 + (i/2)*33;
+                Channel[i].Top = 18 + (i%2)*20;
                 Channel[i].Width = 30;
                 Channel[i].Height = 20;
                 Channel[i].BackColor = Color.LightGreen;
@@ -104,7 +104,7 @@ namespace Mivavan
             this.All.Type = 0;
             this.All.MouseUp += new MouseEventHandler(All_MouseUp);
             // This Tag is not read; All_MouseUp sends 0 itself.
-            this.All.Tag = (int)(0);
+            this.All.Tag = 0;
 
             // OK Button
             this.Ok = new ColorButton();
@@ -121,7 +121,7 @@ namespace Mivavan
             this.Ok.Type = 0;
             this.Ok.MouseUp += new MouseEventHandler(Ok_MouseUp);
             // This Tag is not read; Ok_MouseUp sends -1 itself.
-            this.Ok.Tag = (int)(-1);
+            this.Ok.Tag = -1;
 		}
 
         private void All_MouseUp(object sender, MouseEventArgs e)
