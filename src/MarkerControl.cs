@@ -40,7 +40,7 @@ namespace Mivavan
 			OnOff.Text = "On";
 			// Type 2 is used only on the OnOff and Track buttons, whose handlers read b.State. The
 			// other handlers always report status 1.
-			OnOff.Type = 2;
+			OnOff.Type = ColorButton.TYPE_PUSHPOP_STATE;
 			OnOff.Click += new System.EventHandler(this.OnOff_Click);
 			OnOff.Tag = 0;
 
@@ -58,7 +58,7 @@ namespace Mivavan
 			Center.Enabled = true;
 			Center.Visible = true;
 			Center.Text = "Center";
-			Center.Type = 0;
+			Center.Type = ColorButton.TYPE_SINGLE_STATE;
 			Center.Click += new System.EventHandler(this.Center_Click);
 			Center.Tag = 1;
 
@@ -76,7 +76,7 @@ namespace Mivavan
 			Peak.Enabled = true;
 			Peak.Visible = true;
 			Peak.Text = "Peak";
-			Peak.Type = 0;
+			Peak.Type = ColorButton.TYPE_SINGLE_STATE;
 			Peak.Click += new System.EventHandler(this.Peak_Click);
 			Peak.Tag = 2;
 
@@ -94,7 +94,7 @@ namespace Mivavan
 			Track.Enabled = true;
 			Track.Visible = true;
 			Track.Text = "Track";
-			Track.Type = 2;
+			Track.Type = ColorButton.TYPE_PUSHPOP_STATE;
 			Track.Click += new System.EventHandler(this.Track_Click);
 			Track.Tag = 2;
 
@@ -113,7 +113,7 @@ namespace Mivavan
 			LeftFast.Enabled = true;
 			LeftFast.Visible = true;
 			LeftFast.Text = "<<";
-			LeftFast.Type = 0;
+			LeftFast.Type = ColorButton.TYPE_SINGLE_STATE;
 			LeftFast.Click += new System.EventHandler(this.LeftFast_Click);
 			LeftFast.Tag = 2;
 
@@ -131,7 +131,7 @@ namespace Mivavan
 			LeftSlow.Enabled = true;
 			LeftSlow.Visible = true;
 			LeftSlow.Text = "<";
-			LeftSlow.Type = 0;
+			LeftSlow.Type = ColorButton.TYPE_SINGLE_STATE;
 			LeftSlow.Click += new System.EventHandler(this.LeftSlow_Click);
 			LeftSlow.Tag = 2;
 
@@ -150,7 +150,7 @@ namespace Mivavan
 			RightSlow.Enabled = true;
 			RightSlow.Visible = true;
 			RightSlow.Text = ">";
-			RightSlow.Type = 0;
+			RightSlow.Type = ColorButton.TYPE_SINGLE_STATE;
 			RightSlow.Click += new System.EventHandler(this.RightSlow_Click);
 			RightSlow.Tag = 2;
 
@@ -169,7 +169,7 @@ namespace Mivavan
 			RightFast.Enabled = true;
 			RightFast.Visible = true;
 			RightFast.Text = ">>";
-			RightFast.Type = 0;
+			RightFast.Type = ColorButton.TYPE_SINGLE_STATE;
 			RightFast.Click += new System.EventHandler(this.RightFast_Click);
 			RightFast.Tag = 2;
 

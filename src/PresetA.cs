@@ -59,7 +59,7 @@ namespace Mivavan
                 Channel[i].Enabled = true;
                 Channel[i].Visible = true;
                 Channel[i].Text = v.ToString();
-                Channel[i].Type = 0;
+                Channel[i].Type = ColorButton.TYPE_SINGLE_STATE;
                 Channel[i].MouseUp += new MouseEventHandler(Channel_MouseUp);
                 // The channel is stored as a boxed short; Channel_MouseUp unboxes it with a short
                 // cast, so the types must match.
@@ -82,7 +82,7 @@ namespace Mivavan
             Channel[12].Enabled = true;
             Channel[12].Visible = true;
             Channel[12].Text = v.ToString();
-            Channel[12].Type = 0;
+            Channel[12].Type = ColorButton.TYPE_SINGLE_STATE;
             Channel[12].MouseUp += new MouseEventHandler(Channel_MouseUp);
             Channel[12].Tag = v;
 
@@ -101,7 +101,7 @@ namespace Mivavan
             this.All.Enabled = true;
             this.All.Visible = true;
             this.All.Text = "All";
-            this.All.Type = 0;
+            this.All.Type = ColorButton.TYPE_SINGLE_STATE;
             this.All.MouseUp += new MouseEventHandler(All_MouseUp);
             // This Tag is not read; All_MouseUp sends 0 itself.
             this.All.Tag = 0;
@@ -118,7 +118,7 @@ namespace Mivavan
             this.Ok.Enabled = true;
             this.Ok.Visible = true;
             this.Ok.Text = "X";
-            this.Ok.Type = 0;
+            this.Ok.Type = ColorButton.TYPE_SINGLE_STATE;
             this.Ok.MouseUp += new MouseEventHandler(Ok_MouseUp);
             // This Tag is not read; Ok_MouseUp sends -1 itself.
             this.Ok.Tag = -1;

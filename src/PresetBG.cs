@@ -109,7 +109,7 @@ namespace Mivavan
 				Channel[i].Enabled = true;
 				Channel[i].Visible = true;
 				Channel[i].Text = i.ToString();
-				Channel[i].Type = 0;
+				Channel[i].Type = ColorButton.TYPE_SINGLE_STATE;
 				Channel[i].MouseUp += new MouseEventHandler(this.Channel_MouseUp);
 				// The tag carries the channel number that the handler reports back.
 				Channel[i].Tag = i;
@@ -131,7 +131,7 @@ namespace Mivavan
 			All.Enabled = true;
 			All.Visible = true;
 			All.Text = "All";
-			All.Type = 0;
+			All.Type = ColorButton.TYPE_SINGLE_STATE;
 			All.MouseUp += new MouseEventHandler(this.All_MouseUp);
 			All.Tag = 0;
 
@@ -146,7 +146,7 @@ namespace Mivavan
 			Ok.Enabled = true;
 			Ok.Visible = true;
 			Ok.Text = "X";
-			Ok.Type = 0;
+			Ok.Type = ColorButton.TYPE_SINGLE_STATE;
 			Ok.MouseUp += new MouseEventHandler(this.Ok_MouseUp);
 			Ok.Tag = -1;
 		}

@@ -131,7 +131,7 @@ namespace Mivavan
 					Choice[j,i].Enabled=true;
 					Choice[j,i].Visible=true;
 					Choice[j,i].Text=ChoiceText[i] ;
-					Choice[j,i].Type=2 ;
+					Choice[j,i].Type=ColorButton.TYPE_PUSHPOP_STATE ;
 					Choice[j,i].Click +=new EventHandler(TraceControl_Click);
 					// Packs row and column as 256*row+column, e.g. 513 for row 2, column 1;
 					// TraceControl_Click splits it back.
@@ -150,7 +150,7 @@ namespace Mivavan
 			Ok.Enabled=true;
 			Ok.Visible=true;
 			Ok.Text="X" ;
-			Ok.Type=0 ;
+			Ok.Type=ColorButton.TYPE_SINGLE_STATE ;
 			Ok.MouseUp += new MouseEventHandler(Ok_MouseUp);
 			Ok.Tag=-1 ;
 

@@ -59,7 +59,7 @@ namespace Mivavan {
 			Ok.Enabled=true;
 			Ok.Visible=true;
 			Ok.Text="X" ;
-			Ok.Type=0 ;
+			Ok.Type=ColorButton.TYPE_SINGLE_STATE ;
 			Ok.MouseUp += new MouseEventHandler(Ok_MouseUp);
 			Ok.Tag=-1 ;
 
