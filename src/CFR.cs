@@ -155,7 +155,7 @@ using System;
 
 			uint points;
 			// Type 1 carries 252 samples and the others 80; smi.Mp must hold at least that many.
-			if(smi.type==1) points = 252; else points=80;
+			if(smi.type==SingleMacData.DEMOD_TYPE_OFDM) points = 252; else points=80;
 			lRSSI.Text = smi.rssi.ToString();
 			// 22 matches the bins plotted in CalcCFR, and the Y range 0 to -60 set in the
 			// constructor matches its dB clamp.

@@ -159,7 +159,7 @@ namespace Mivavan
             uint sum = 0, sum1 = 0, sum2 = 0;
             double mean1, mean2Sq;
             uint rms2;
-            if (smi.type == 1) c = 252;
+            if (smi.type == SingleMacData.DEMOD_TYPE_OFDM) c = 252;
             else c = 80;
 
             for (Int16 i = 0; i < c; i++)

@@ -178,7 +178,7 @@ namespace Mivavan
 			smi = smi_in;
 
 			// Type 1 reports use 252 taps, others 80; mp is sized for the larger count.
-			if(smi.type == 1)
+			if(smi.type == SingleMacData.DEMOD_TYPE_OFDM)
 			{
 				numTaps = 252;
 			}
