@@ -99,7 +99,7 @@ namespace Mivavan
 			//
 			// Set up Background channels check boxes
 			//
-			for (int i = 1; i <= 14; i++)
+			for (int i = 1; i <= BAG.CHANNELCOUNT2GHZ; i++)
 			{
 				bg_channels[i] = new CheckBox();
 				bg_channels[i].Parent = this;
@@ -115,7 +115,7 @@ namespace Mivavan
 
 			// Fills the reverse map in the same pass as the checkboxes, before the selection loop
 			// below relies on it. Index 149 gets 20, for example.
-			for (int i = 1; i < 25; i++)
+			for (int i = 1; i < BAG.CHANNELCOUNT5GHZ; i++)
 			{
 				AHBandReverse[AHBand[i]] = i;
 				ah_channels[i] = new CheckBox();
@@ -332,7 +332,7 @@ namespace Mivavan
 		{
 			bool[] bg = new bool[15];
 			bool[] ah = new bool[25];
-			for (int i = 1; i <= 14; i++)
+			for (int i = 1; i <= BAG.CHANNELCOUNT2GHZ; i++)
 			{
 				if (bg_channels[i].Checked)
 					bg[i] = true;
@@ -404,7 +404,7 @@ namespace Mivavan
 		}
 		private void ClearBG_Click(object sender, System.EventArgs e)
 		{
-			for (int i = 1; i <= 14; i++)
+			for (int i = 1; i <= BAG.CHANNELCOUNT2GHZ; i++)
 			{
 				bg_channels[i].Checked = false;
 			}
@@ -412,7 +412,7 @@ namespace Mivavan
 		// Select All Background Channels
 		private void SelectBG_Click(object sender, System.EventArgs e)
 		{
-			for (int i = 1; i <= 14; i++)
+			for (int i = 1; i <= BAG.CHANNELCOUNT2GHZ; i++)
 			{
 				bg_channels[i].Checked = true;
 			}
