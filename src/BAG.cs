@@ -39,7 +39,7 @@ namespace Mivavan
         public const byte SPECTRUM_MODE = 3;
         public const byte FULL_PACKET_MODE = 4;
 
-        public static ushort SortType = 1;
+        public static ushort SortType = UIList.SORT_ARRIVAL;
 
         public const byte CHANNELCOUNT5GHZ = 25;
         public const byte CHANNELCOUNT2GHZ = 14;
